@@ -35,6 +35,9 @@ public class DataCode : MonoBehaviour {
 	public const int WARP_MAX = 16;
 	public const int CELL_MAX = 100;
 	public const int HAVE_ITEM_MAX = 10;
+	// Effects 0 to 3 are the ones SoundCode loads; the cursor sound is effect 0.
+	public const int SE_CARSOR_OK = 0;
+	public const int SE_CARSOR_MOVE = 0;
 	public static int OSUSUME = 0;
 
 	public static int REVIEW_TO_MAP = 1;

@@ -65,7 +65,7 @@ public class EndingCode : MonoBehaviour {
 				// while the state change to home is pending.
 				mainProcessCode.setAnimation(objectEndingBase.transform.FindChild("popupFinish/anim").GetComponent(typeof(Animation)) as Animation, "popup_out");
 				mainProcessCode.hideTrap();
-				mainProcessCode.setChangeState(MainProcessCode.CHANGE_HOME, 0);
+				mainProcessCode.setChangeState(MainProcessCode.STATE_INTRO, 0);
 			}
 
 		} else {

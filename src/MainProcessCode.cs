@@ -47,6 +47,18 @@ public class MainProcessCode : MonoBehaviour
 	[System.NonSerialized]
 	public const int STATE_ENDING = 5000;
 
+	// Button codes of InputCode that the screens check by name.
+	[System.NonSerialized]
+	public const int INPUT_SUBMIT = 10000050;
+	[System.NonSerialized]
+	public const int INPUT_CANCEL = 10000080;
+	[System.NonSerialized]
+	public const int CHECK_SKIP = 10000080;
+	[System.NonSerialized]
+	public const int CHECK_LEFT = 10000100;
+	[System.NonSerialized]
+	public const int CHECK_RIGHT = 10000110;
+
 	[System.NonSerialized]
 	public const float CHANGE_STATE_TIMER_SPEED = 0.5f;
 

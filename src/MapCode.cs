@@ -31,7 +31,7 @@ public class MapCode : MonoBehaviour
 		select = MainProcessCode.data_stage;
 		
 		// 選択肢の最大値を設定
-		max = DataCode.FIELD_MAX;
+		max = DataCode.STAGE_MAX;
 		
 		complete_max = 0;
 		
@@ -237,7 +237,7 @@ public class MapCode : MonoBehaviour
 			// トラップの非表示
 			mainProcessCode.hideTrap();
 			
-			mainProcessCode.setChangeState( MainProcessCode.STATE_CHIP, 0 );
+			mainProcessCode.setChangeState( MainProcessCode.STATE_PLAY, 0 );
 		}
 		if ( key == mainProcessCode.checkInput( MainProcessCode.CHECK_LEFT ) )
 		{

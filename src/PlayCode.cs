@@ -514,9 +514,7 @@ public partial class PlayCode : MonoBehaviour
 				{
 					SoundCode.playBGM(0, true);
 				}
-				// loopj is still 0 at this point, so this line always hides objectGold[0],
-				// whatever gold_index was.
-				objectGold[loopj].SetActive(false);
+				objectGold[gold_index].SetActive(false);
 				playerController.enabled = true;
 				objectPlayerMapObjectHit.SetActive(true);
 				popupCongra = false;

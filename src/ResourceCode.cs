@@ -68,7 +68,7 @@ public class ResourceCode : MonoBehaviour{
             case 2:
                 // Random.Range with ints excludes the top value, so adding 1 lets the count reach
                 // TRAP_CENTER_COUNT_RAND itself.
-                PlayCode.trap_count = Random.Range(0,(DataCode.TRAP_CENTER_COUNT_RAND + 1));
+                MainProcessCode.trap_count = Random.Range(0,(DataCode.TRAP_CENTER_COUNT_RAND + 1));
                 mainProcessCode.setChangeState(2000,0);
                 break;
             case 3:

@@ -25,6 +25,9 @@ public class SoundCode : MonoBehaviour{
     /// </summary>
     public static int bgm_index = -1;
     public static int se_count;
+    // Effect numbers: the cursor sound and the fanfare of the ending and of the gold.
+    public const int CURSOR = 0;
+    public const int ENDING = 3;
     //========================================================================
     public void Start(){
         objectSoundBGM = GameObject.Find("System/AudioBGM");
