@@ -314,6 +314,184 @@ public partial class PlayCode : MonoBehaviour
 		}
 	}
 	
+	/// <summary>
+	/// Builds the stage from its data image, one pixel a cell read top-down: cell y * 64 + x sits at
+	/// (x, -y, 0). White is floor, black lies outside the picture, and any other colour is a wall the
+	/// player passes in front of; red, green, yellow, blue, cyan and magenta walls also hold a warp,
+	/// the start, gold, a lift going up or right, and a lift end point. Then come the warp exits of
+	/// the warp table, the player, the probes, the camera markers and the hint timer.
+	/// </summary>
+	virtual public void	 setGame(int stage)
+	{
+		int i = 0;
+		int x = 0;
+		int y = 0;
+		int warp_count = 0;
+		int gold_count = 0;
+		int ele_count = 0;
+		int end_ele_count = 0;
+		int out_count = 0;
+		int start_index = 0;
+		string code = string.Empty;
+		((SpriteRenderer)GameObject.Find("Datas/map").GetComponent(typeof(SpriteRenderer))).sprite = mainProcessCode.spriteStage[stage];
+		((SpriteRenderer)GameObject.Find("Datas/map_data").GetComponent(typeof(SpriteRenderer))).sprite = mainProcessCode.spriteStageData[stage];
+		Color32[] pixel = ((SpriteRenderer)GameObject.Find("Datas/map").GetComponent(typeof(SpriteRenderer))).sprite.texture.GetPixels32();
+		Color32[] pixelData = ((SpriteRenderer)GameObject.Find("Datas/map_data").GetComponent(typeof(SpriteRenderer))).sprite.texture.GetPixels32();
+		use_color32_count = 0;
+		complete_max = 0;
+		for (i=0; i<8; i++)
+		{
+			ele_on[i] = 0;
+			ele_timer[i] = 0f;
+			end_ele_on[i] = 0;
+		}
+		for (i=0; i<16; i++)
+		{
+			warp_on[i] = 0;
+		}
+		for (i=0; i<DataCode.MAP_MAX; i++)
+		{
+			x = i % 64;
+			y = i / 64;
+			// Texture rows run bottom-up, so the top row of the image is row 63, as MapCode reads it.
+			code = ColorUtility.ToHtmlStringRGB(pixelData[(63 - y) * 64 + x]);
+			map_open[i] = MainProcessCode.data_map[i + (stage * DataCode.MAP_MAX)];
+			if (code == "000000")
+			{
+				// No collider and nothing shown, but a warp arrival may still read its position.
+				objectCube[i] = new GameObject("objectCube[" + i + "]");
+				map[i] = 1;
+			}
+			else
+			{
+				if (code == "FFFFFF")
+				{
+					objectCube[i] = ((GameObject)(UnityEngine.Object.Instantiate(prefabCubeBase)));
+					objectCube[i].name = "objectCube[" + i + "]";
+					map[i] = 0;
+				}
+				 else
+				{
+					objectCube[i] = ((GameObject)(UnityEngine.Object.Instantiate(prefabCubeForWallBase)));
+					objectCube[i].name = "objectWall[" + i + "]";
+					map[i] = 1;
+				}
+				complete_max = complete_max + 1;
+				objectCube[i].GetComponent<Renderer>().material = materialCube[getColorIndex(pixel[(63 - y) * 64 + x])];
+				objectCube[i].GetComponent<Renderer>().enabled = map_open[i];
+			}
+			objectCube[i].transform.position = new Vector3(x, -y, 0f);
+			if (code == "FF0000")
+			{
+				objectWarp[warp_count] = makeObject(prefabWarpBase, "objectWarp[" + warp_count + "]", objectCube[i]);
+				warp_on[warp_count] = 1;
+				warp_index[warp_count] = i;
+				warp_count = warp_count + 1;
+			}
+			if (code == "00FF00")
+			{
+				start_index = i;
+			}
+			if (code == "FFFF00")
+			{
+				objectGold[gold_count] = makeObject(prefabGoldBase, "objectGold[" + gold_count + "]", objectCube[i]);
+				gold_count = gold_count + 1;
+			}
+			if (code == "0000FF" || code == "00FFFF")
+			{
+				ele_on[ele_count] = 1;
+				ele_type[ele_count] = (code == "0000FF") ? 0 : 1;
+				ele_start_pos[ele_count] = new Vector2(x, -y);
+				ele_count = ele_count + 1;
+			}
+			if (code == "FF00FF")
+			{
+				end_ele_on[end_ele_count] = 1;
+				end_ele_pos[end_ele_count] = new Vector2(x, -y);
+				end_ele_count = end_ele_count + 1;
+			}
+		}
+		for (i=0; i<DataCode.DATA_WARP_MAX; i++)
+		{
+			if ((-1) != DataCode.getDataWarp_IN_MAP(i) && DataCode.getDataWarp_OUT_MAP(i) == stage)
+			{
+				objectOut[out_count] = makeObject(prefabOutBase, "objectOut[" + out_count + "]", objectCube[DataCode.getDataWarp_OUT_INDEX(i)]);
+				out_count = out_count + 1;
+			}
+		}
+		if (MainProcessCode.data_player_on == 1)
+		{
+			objectPlayerBase.transform.position = new Vector3(MainProcessCode.data_player_x, MainProcessCode.data_player_y, 0f);
+		}
+		 else
+		{
+			objectPlayerBase.transform.position = objectCube[start_index].transform.position;
+		}
+		if (MainProcessCode.data_marker_on[stage] == 1)
+		{
+			camera_marker_up = MainProcessCode.data_marker_up[stage];
+			camera_marker_down = MainProcessCode.data_marker_down[stage];
+			camera_marker_left = MainProcessCode.data_marker_left[stage];
+			camera_marker_right = MainProcessCode.data_marker_right[stage];
+		}
+		 else
+		{
+			camera_marker_up = (int)objectPlayerBase.transform.position.y;
+			camera_marker_down = camera_marker_up;
+			camera_marker_left = (int)objectPlayerBase.transform.position.x;
+			camera_marker_right = camera_marker_left;
+		}
+		// The probes follow the player now, so the first frame does not test the old spot, and no
+		// contact is left over from the last stage.
+		setObjects();
+		player_left_side_hit_index = -1;
+		player_right_side_hit_index = -1;
+		player_left_side_upper_hit_index = -1;
+		player_right_side_upper_hit_index = -1;
+		player_under_hit = 0;
+		player_warp_hit_index = -1;
+		player_gold_hit_index = -1;
+		player_ele_hit_index = -1;
+		if (hint_open_timer == 0f)
+		{
+			map_change_to_open_hint_timer = DataCode.MAP_CHANGE_TO_OPEN_HINT_TIME;
+			hint_open_timer = DataCode.HINT_OPEN_TIME;
+		}
+	}
+	
+	/// <summary>
+	/// The slot of this picture colour in use_color32, added with its own cube material when it is
+	/// new; past 32 colours the first is used.
+	/// </summary>
+	virtual public int	 getColorIndex(Color32 color)
+	{
+		int i = 0;
+		for (i=0; i<use_color32_count; i++)
+		{
+			if (use_color32[i].r == color.r && use_color32[i].g == color.g && use_color32[i].b == color.b)
+			{
+				return i;
+			}
+		}
+		if (use_color32_count >= 32)
+		{
+			return 0;
+		}
+		use_color32[use_color32_count] = color;
+		materialCube[use_color32_count] = new Material(materialCubeBase[0]);
+		materialCube[use_color32_count].color = color;
+		use_color32_count = use_color32_count + 1;
+		return use_color32_count - 1;
+	}
+	
+	virtual public GameObject	 makeObject(GameObject prefab, string name, GameObject cell)
+	{
+		GameObject gameObject = ((GameObject)(UnityEngine.Object.Instantiate(prefab)));
+		gameObject.name = name;
+		gameObject.transform.position = cell.transform.position;
+		return gameObject;
+	}
+	
 	virtual public void	 setStatus()
 	{
 	}
