@@ -178,6 +178,8 @@ public class PlayTests : GameTest {
 	[Fact]
 	public void HintsOpenOnEnteringAndAgainAfterTheHintTimeAndAMapChange(){
 		Start("wait 3", "tap START", "wait 2");
+		// So many popups would bring the modal centre ad at a random turn; it is kept away.
+		DataCode.TRAP_CENTER_COUNT = 100;
 		Assert.True(PlayCode.popupHint);
 		Assert.Equal(DataCode.getDataHint_HINT(0), Text(PlayCode.objectPlayBase, "popupHint/anim/base/text"));
 		Run("tap CLOSE", "tap CONFIG", "tap MAP", "wait 1", "tap CLOSE", "wait 2");
