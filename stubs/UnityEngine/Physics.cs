@@ -15,8 +15,12 @@ namespace UnityEngine {
 		internal Vector3 max { get { return transform.position + offset + half; } }
 
 		internal bool Overlaps(Collider other){
+			Vector3 low = min;
+			Vector3 high = max;
+			Vector3 otherLow = other.min;
+			Vector3 otherHigh = other.max;
 			for(int axis = 0; axis < 3; axis++){
-				if(!(min[axis] < other.max[axis] && max[axis] > other.min[axis])) return false;
+				if(!(low[axis] < otherHigh[axis] && high[axis] > otherLow[axis])) return false;
 			}
 			return true;
 		}
@@ -122,15 +126,17 @@ namespace UnityEngine {
 			hitInfo.distance = maxDistance;
 			foreach(Collider collider in EngineLoop.colliders){
 				if(!collider.live) continue;
+				Vector3 low = collider.min;
+				Vector3 high = collider.max;
 				float enter = float.NegativeInfinity;
 				float exit = float.PositiveInfinity;
 				for(int axis = 0; axis < 3; axis++){
 					if(direction[axis] == 0){
-						if(origin[axis] < collider.min[axis] || origin[axis] > collider.max[axis]) exit = float.NegativeInfinity;
+						if(origin[axis] < low[axis] || origin[axis] > high[axis]) exit = float.NegativeInfinity;
 						continue;
 					}
-					float near = (collider.min[axis] - origin[axis]) / direction[axis];
-					float far = (collider.max[axis] - origin[axis]) / direction[axis];
+					float near = (low[axis] - origin[axis]) / direction[axis];
+					float far = (high[axis] - origin[axis]) / direction[axis];
 					enter = Mathf.Max(enter, Mathf.Min(near, far));
 					exit = Mathf.Min(exit, Mathf.Max(near, far));
 				}
@@ -145,9 +151,10 @@ namespace UnityEngine {
 		// colliders: OnTriggerEnter on the first frame of an overlap, OnTriggerStay on every frame.
 		internal static void TriggerPass(){
 			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
-			foreach(Collider trigger in EngineLoop.colliders.ToArray()){
+			Collider[] colliders = EngineLoop.colliders.ToArray();
+			foreach(Collider trigger in colliders){
 				if(!trigger.isTrigger || !trigger.live || trigger.GetComponent(typeof(MonoBehaviour)) == null) continue;
-				foreach(Collider other in EngineLoop.colliders.ToArray()){
+				foreach(Collider other in colliders){
 					if(other.gameObject == trigger.gameObject || !other.live || !trigger.Overlaps(other)) continue;
 					KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(trigger, other);
 					now.Add(pair);
