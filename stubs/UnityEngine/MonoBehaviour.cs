@@ -88,12 +88,14 @@ namespace UnityEngine {
 			}
 			foreach(MonoBehaviour behaviour in Live()) behaviour.Call("LateUpdate", null);
 			if(frames == 0) RemoteSettings.Update();
+			PlayerPrefs.Save();
 			frames++;
 			Time.time += Time.deltaTime;
 		}
 
 		public static void Pause(bool pauseStatus){
 			foreach(MonoBehaviour behaviour in Live()) behaviour.Call("OnApplicationPause", pauseStatus);
+			PlayerPrefs.Save();
 		}
 
 		static List<MonoBehaviour> Live(){

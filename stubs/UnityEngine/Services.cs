@@ -34,9 +34,10 @@ namespace UnityEngine {
 	}
 
 	// Kept as key=value lines in the file named by PLAYERPREFS, else playerprefs.txt in the
-	// working folder, written on every change so a save outlives the run.
+	// working folder, written after each frame and pause that changed it, so a save outlives the run.
 	public static class PlayerPrefs {
 		static Dictionary<string, string> values;
+		static bool changed;
 
 		static Dictionary<string, string> Values(){
 			if(values != null) return values;
@@ -60,6 +61,12 @@ namespace UnityEngine {
 
 		static void Set(string key, string value){
 			Values()[key] = value;
+			changed = true;
+		}
+
+		public static void Save(){
+			if(!changed) return;
+			changed = false;
 			List<string> lines = new List<string>();
 			foreach(KeyValuePair<string, string> pair in values) lines.Add(pair.Key + "=" + pair.Value);
 			File.WriteAllLines(FileName(), lines);
