@@ -1085,8 +1085,7 @@ public partial class PlayCode : MonoBehaviour
 										temp_pos = objectEle[loopj].transform.position;
 										temp_pos.x = ele_start_pos[loopi].x;
 										temp_pos.y = ele_start_pos[loopi].y;
-										// z = 1000 starts the new lift far behind the play plane.
-										temp_pos.z = 1000f;
+										temp_pos.z = 0f;
 										objectEle[loopj].transform.position = temp_pos;
 										break;
 									}
