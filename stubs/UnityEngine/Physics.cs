@@ -45,11 +45,27 @@ namespace UnityEngine {
 		internal override Vector3 half { get { return new Vector3(radius, height * 0.5f, radius); } }
 		internal override Vector3 offset { get { return center; } }
 
-		// Moves axis by axis up to the first solid box; a side move blocked by a ledge no higher
+		// First leaves each solid box that has moved into it the shortest way, as Unity does. Then
+		// moves axis by axis up to the first solid box; a side move blocked by a ledge no higher
 		// than stepOffset goes up onto it. isGrounded tells whether this move was stopped going down.
 		public void Move(Vector3 motion){
 			if(!enabled) return;
 			isGrounded = false;
+			foreach(Collider other in EngineLoop.colliders){
+				if(other == this || other.isTrigger || !other.live || !Overlaps(other)) continue;
+				int least = 0;
+				float push = float.PositiveInfinity;
+				for(int axis = 0; axis < 3; axis++){
+					float up = other.max[axis] - min[axis];
+					float down = other.min[axis] - max[axis];
+					float shortest = up < -down ? up : down;
+					if(Mathf.Abs(shortest) < Mathf.Abs(push)){
+						least = axis;
+						push = shortest;
+					}
+				}
+				Shift(least, push);
+			}
 			for(int axis = 0; axis < 3; axis++){
 				if(motion[axis] == 0) continue;
 				float allowed = Sweep(axis, motion[axis]);
