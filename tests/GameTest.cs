@@ -73,11 +73,16 @@ public abstract class GameTest : IDisposable {
 
 	// Title, then play from this stage's cell (the warp exit 1864 unless given).
 	protected static void PlayFrom(int stage, int cell = 1864){
+		PlayAt(stage, cell % 64, -(cell / 64));
+	}
+
+	// Title, then play from this point of the stage.
+	protected static void PlayAt(int stage, float x, float y){
 		Start("wait 3");
 		MainProcessCode.data_stage = stage;
 		MainProcessCode.data_player_on = 1;
-		MainProcessCode.data_player_x = cell % 64;
-		MainProcessCode.data_player_y = -(cell / 64);
+		MainProcessCode.data_player_x = x;
+		MainProcessCode.data_player_y = y;
 		MainProcessCode.data_warp_out_stage = stage;
 		MainProcessCode.data_warp_out_index = 1864;
 		Run("tap START", "wait 2", "tap CLOSE");

@@ -164,15 +164,21 @@ public class PlayTests : GameTest {
 		Assert.Equal(0, MainProcessCode.sub_state);
 	}
 
-	[Fact]
-	public void LiftSpawnerReleasesALiftEverySixSeconds(){
-		PlayFrom(2);
-		Assert.NotNull(PlayCode.objectEle[0]);
-		Run("wait 5");
+	// Stage 2's spawners each release a lift every 6 s, both at once: the Up lift beside the step
+	// into slot 0, the Right lift in the floor into slot 1. A rider standing still is carried.
+	[Theory]
+	[InlineData(20.6f, -28f, 0f, 3f)]
+	[InlineData(29.5f, -29f, 3.5f, 0f)]
+	public void ALiftCarriesItsRiderToItsEndPointAndTheNextComesSixSecondsLater(float x, float y, float right, float up){
+		PlayAt(2, x, y);
+		Run("wait 2.5");
+		Assert.True(Player.x >= x + right - 0.01f && Player.y >= y + up - 0.01f, "carried to " + Player);
+		Run("wait 1");
+		Assert.Null(PlayCode.objectEle[0]);
 		Assert.Null(PlayCode.objectEle[1]);
-		Run("wait 1.5");
-		Assert.NotNull(PlayCode.objectEle[0] ?? PlayCode.objectEle[1]);
-		Assert.Equal(1, PlayCode.ele_on[0]);
+		Run("wait 2");
+		Assert.NotNull(PlayCode.objectEle[0]);
+		Assert.NotNull(PlayCode.objectEle[1]);
 	}
 
 	[Fact]
