@@ -158,9 +158,9 @@ public class MapCode : MonoBehaviour
 		setComplete();
 		
 		// プレイヤー位置の表示
-		y = (int)( Mathf.Abs( MainProcessCode.data_player_x ) );
-		// Only y is rounded by adding 0.5; x is truncated. Example: player (10.3, -5.6) gives
-		// column 10, row 6, cell 6*64+10 = 394.
+		y = (int)( Mathf.Abs( MainProcessCode.data_player_x ) + 0.5f );
+		// Both are rounded by adding 0.5, as cells are centred on whole numbers. Example: player
+		// (10.3, -5.6) gives column 10, row 6, cell 6*64+10 = 394.
 		z = (int)( Mathf.Abs(MainProcessCode.data_player_y ) + 0.5f );
 		x = ( z * 64 ) + y;
 		b = 0;

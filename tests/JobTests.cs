@@ -222,11 +222,15 @@ public class PlayTests : GameTest {
 public class MapTests : GameTest {
 	[Fact]
 	public void PagesWrapShowEachShareAndCloseReturnsToPlay(){
-		Play();
+		PlayAt(0, 10.7f, -29);
 		string share = Text(PlayCode.objectPlayBase, "anim/base/text");
 		Run("tap CONFIG", "tap MAP", "wait 1");
 		Assert.Equal("1/8", Text(MapCode.objectMapBase, "anim/base/page"));
 		Assert.Equal(share, Text(MapCode.objectMapBase, "anim/base/text"));
+		// The marker stands on the player's cell: x = 10.7 lies in column 11.
+		Vector3 marker = MapCode.objectMapBase.transform.Find("anim/base/rect").position;
+		Assert.Equal(-0.8f + 11 * 0.0257f, marker.x, 4);
+		Assert.Equal(3.4f - 29 * 0.0257f, marker.y, 4);
 		Run("tap LEFT");
 		Assert.Equal("8/8", Text(MapCode.objectMapBase, "anim/base/page"));
 		Assert.Equal("0<size=70>.00%</size>", Text(MapCode.objectMapBase, "anim/base/text"));
