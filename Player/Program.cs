@@ -17,6 +17,8 @@ public static class Host {
 		EngineLoop.Load();
 		string line;
 		while((line = Console.ReadLine()) != null) Command(line);
+		// A phone always suspends the app before it is left.
+		EngineLoop.Pause(true);
 	}
 
 	// The scene as Unity would load it.

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -296,10 +297,9 @@ public class SaveTests : GameTest {
 	}
 
 	[Fact]
-	public void TheSaveOutlivesARestart(){
-		Play();
-		Walk(100, 0.5f);
-		Run("pause");
+	public void TheEndOfInputSuspendsSoTheSaveOutlivesARestart(){
+		Console.SetIn(new StringReader("wait 3\ntap START\nwait 2\ntap CLOSE\ntouch 640 360\nmove 740 360\nwait 0.5\nrelease\n"));
+		Host.Main();
 		bool[] map = (bool[])MainProcessCode.data_map.Clone();
 		Vector3 position = Player;
 		ResetStatics();
