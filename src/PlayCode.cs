@@ -184,7 +184,7 @@ public partial class PlayCode : MonoBehaviour
 	
 	virtual public void	 Start()
 	{
-		mainProcessCode = ((MainProcessCode)(GameObject.Find("System/MainProcessCode").GetComponent(typeof(MainProcessCode))));
+		mainProcessCode = (MainProcessCode)GameObject.Find("System/MainProcessCode").GetComponent(typeof(MainProcessCode));
 	}
 	
 	/// <summary>
@@ -201,7 +201,7 @@ public partial class PlayCode : MonoBehaviour
 		MainProcessCode.wait_timer = 0;
 		// The popup roots are switched on while their anim/base children are switched off, so each
 		// popup's Animation component can run "popup_in" later without the popup showing first.
-		objectPlayBase = ((GameObject)(UnityEngine.Object.Instantiate(((GameObject)Resources.Load("Prefabs/prefabPlayBase", typeof(GameObject)))))) as GameObject;
+		objectPlayBase = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/prefabPlayBase", typeof(GameObject))) as GameObject;
 		objectPlayBase.transform.FindChild("popupConfig").gameObject.SetActive(true);
 		objectPlayBase.transform.FindChild("popupReviewCheck").gameObject.SetActive(true);
 		objectPlayBase.transform.FindChild("popupMoveCheck").gameObject.SetActive(true);
@@ -225,7 +225,7 @@ public partial class PlayCode : MonoBehaviour
 		objectCameraMarkerDown = GameObject.Find("CameraMarkerDown");
 		objectCameraMarkerLeft = GameObject.Find("CameraMarkerLeft");
 		objectCameraMarkerRight = GameObject.Find("CameraMarkerRight");
-		playerController = ((CharacterController)(objectPlayerBase.GetComponent(typeof(CharacterController))));
+		playerController = (CharacterController)objectPlayerBase.GetComponent(typeof(CharacterController));
 		// The controller is off while setGame places the player, so Move and collisions cannot act
 		// on a half-built map. It is switched back on only after the first save.
 		playerController.enabled = false;
@@ -236,7 +236,7 @@ public partial class PlayCode : MonoBehaviour
 			// One entry per whole degree, in radians (0.017453292 = pi/180). The jump code reads
 			// entries 90 to 269, so the curve starts at +1 (rising), passes 0 at 180 and falls
 			// toward -1.
-			sin_table[i] = Mathf.Sin(((float)((0.017453292f)*(i))));
+			sin_table[i] = Mathf.Sin(0.017453292f * i);
 		}
 		popupConfig = false;
 		popupReviewCheck = false;
@@ -366,13 +366,13 @@ public partial class PlayCode : MonoBehaviour
 			{
 				if (code == "FFFFFF")
 				{
-					objectCube[i] = ((GameObject)(UnityEngine.Object.Instantiate(prefabCubeBase)));
+					objectCube[i] = (GameObject)UnityEngine.Object.Instantiate(prefabCubeBase);
 					objectCube[i].name = "objectCube[" + i + "]";
 					map[i] = 0;
 				}
 				 else
 				{
-					objectCube[i] = ((GameObject)(UnityEngine.Object.Instantiate(prefabCubeForWallBase)));
+					objectCube[i] = (GameObject)UnityEngine.Object.Instantiate(prefabCubeForWallBase);
 					objectCube[i].name = "objectWall[" + i + "]";
 					map[i] = 1;
 				}
@@ -486,7 +486,7 @@ public partial class PlayCode : MonoBehaviour
 	
 	virtual public GameObject	 makeObject(GameObject prefab, string name, GameObject cell)
 	{
-		GameObject gameObject = ((GameObject)(UnityEngine.Object.Instantiate(prefab)));
+		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(prefab);
 		gameObject.name = name;
 		gameObject.transform.position = cell.transform.position;
 		return gameObject;
@@ -516,7 +516,7 @@ public partial class PlayCode : MonoBehaviour
 	
 	virtual public void	 setStatusPopupHint(int index)
 	{
-		((TextMesh)((Component)(objectPlayBase.transform.FindChild("popupHint/anim/base/text")).GetComponent(typeof(TextMesh)))).text = ((string)(DataCode.getDataHint_HINT(index)));
+		((TextMesh)objectPlayBase.transform.FindChild("popupHint/anim/base/text").GetComponent(typeof(TextMesh))).text = DataCode.getDataHint_HINT(index);
 	}
 	
 	virtual public void	 setStatusPopupCongra()
@@ -539,20 +539,20 @@ public partial class PlayCode : MonoBehaviour
 		bool set_hint = false;
 		int cube_x = 0;
 		int cube_y = 0;
-		double input_dist = ((float)(0));
-		double input_radian = ((float)(0));
+		double input_dist = 0;
+		double input_radian = 0;
 		int input_degree = 0;
-		Vector2 input_pos = ((Vector2)(Vector2.zero));
-		Vector2 input_now_pos = ((Vector2)(Vector2.zero));
+		Vector2 input_pos = Vector2.zero;
+		Vector2 input_now_pos = Vector2.zero;
 		Vector3 temp_pos = Vector3.zero;
 		// Every movement step this frame uses this one captured delta.
 		copy_delta_time = Time.deltaTime;
 		// The explored-share label is refreshed about five times a second rather than every frame,
 		// because setComplete scans the whole map.
-		complete_update_timer = ((float)((double)complete_update_timer-(double)(Time.deltaTime * 1f)));
+		complete_update_timer = complete_update_timer - Time.deltaTime * 1f;
 		if (!(complete_update_timer>0))
 		{
-			complete_update_timer = ((float)(0.2f));
+			complete_update_timer = 0.2f;
 			setComplete();
 		}
 		if (TRUE == popupConfig)
@@ -573,15 +573,15 @@ public partial class PlayCode : MonoBehaviour
 				if (MainProcessCode.data_is_review == 0 && DataCode.REVIEW_TO_MAP == 1 && DataCode.REVIEW_TO_MAP_COUNT - 1 <= MainProcessCode.data_map_look_count)
 				{
 					popupConfig = false;
-					mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayBase.transform.FindChild("popupConfig/anim")).GetComponent(typeof(Animation))))), "popup_out");
+					mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupConfig/anim").GetComponent(typeof(Animation)), "popup_out");
 					popupReviewCheck = true;
 					mainProcessCode.hideTrap();
-					mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayBase.transform.FindChild("popupReviewCheck/anim")).GetComponent(typeof(Animation))))), "popup_in");
+					mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupReviewCheck/anim").GetComponent(typeof(Animation)), "popup_in");
 					mainProcessCode.showTrap();
 				}
 				 else
 				{
-					MainProcessCode.data_map_look_count = ((int)(MainProcessCode.data_map_look_count + 1));
+					MainProcessCode.data_map_look_count = MainProcessCode.data_map_look_count + 1;
 					makeSaveData(MainProcessCode.data_stage);
 					mainProcessCode.saveData();
 					mainProcessCode.setChangeState(4000, 0);
@@ -592,9 +592,9 @@ public partial class PlayCode : MonoBehaviour
 			{
 				// data_volume is stored as exactly 0 or 1, and setStatusPopupConfig treats any
 				// value other than 1 as sound off.
-				MainProcessCode.data_volume = ((int)(0));
-				SoundCode.setBGMVolume((float)(MainProcessCode.data_volume));
-				SoundCode.setSEVolume((float)(MainProcessCode.data_volume));
+				MainProcessCode.data_volume = 0;
+				SoundCode.setBGMVolume(MainProcessCode.data_volume);
+				SoundCode.setSEVolume(MainProcessCode.data_volume);
 				makeSaveData(MainProcessCode.data_stage);
 				mainProcessCode.saveData();
 				// The click sound plays after the volume change, so it is silent when muting and
@@ -604,9 +604,9 @@ public partial class PlayCode : MonoBehaviour
 			}
 			if (TRUE == mainProcessCode.checkInput(10000020))
 			{
-				MainProcessCode.data_volume = ((int)(1f));
-				SoundCode.setBGMVolume((float)(MainProcessCode.data_volume));
-				SoundCode.setSEVolume((float)(MainProcessCode.data_volume));
+				MainProcessCode.data_volume = 1f;
+				SoundCode.setBGMVolume(MainProcessCode.data_volume);
+				SoundCode.setSEVolume(MainProcessCode.data_volume);
 				makeSaveData(MainProcessCode.data_stage);
 				mainProcessCode.saveData();
 				SoundCode.playSE(0, true);
@@ -616,7 +616,7 @@ public partial class PlayCode : MonoBehaviour
 			{
 				SoundCode.playSE(0, true);
 				popupConfig = false;
-				mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayBase.transform.FindChild("popupConfig/anim")).GetComponent(typeof(Animation))))), "popup_out");
+				mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupConfig/anim").GetComponent(typeof(Animation)), "popup_out");
 				mainProcessCode.hideTrap();
 			}
 		}
@@ -636,7 +636,7 @@ public partial class PlayCode : MonoBehaviour
 			{
 				SoundCode.playSE(0, true);
 				popupReviewCheck = false;
-				mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayBase.transform.FindChild("popupReviewCheck/anim")).GetComponent(typeof(Animation))))), "popup_out");
+				mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupReviewCheck/anim").GetComponent(typeof(Animation)), "popup_out");
 				mainProcessCode.hideTrap();
 			}
 		}
@@ -647,7 +647,7 @@ public partial class PlayCode : MonoBehaviour
 			{
 				SoundCode.playSE(0, true);
 				popupMoveCheck = false;
-				mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayBase.transform.FindChild("popupMoveCheck/anim")).GetComponent(typeof(Animation))))), "popup_out");
+				mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupMoveCheck/anim").GetComponent(typeof(Animation)), "popup_out");
 				mainProcessCode.hideTrap();
 			}
 			if (TRUE == mainProcessCode.checkInput(10000050))
@@ -657,18 +657,18 @@ public partial class PlayCode : MonoBehaviour
 				mainProcessCode.hideTrap();
 				// Both choices go through sub_state 3. warp_out_type 0 returns to the last warp
 				// exit and 1 restarts from stage 0, as decided in sub_state 4.
-				MainProcessCode.sub_state = ((int)(3));
-				warp_out_timer = ((float)(0));
-				warp_out_type = ((int)(0));
+				MainProcessCode.sub_state = 3;
+				warp_out_timer = 0;
+				warp_out_type = 0;
 			}
 			if (TRUE == mainProcessCode.checkInput(10000150))
 			{
 				SoundCode.playSE(0, true);
 				popupMoveCheck = false;
 				mainProcessCode.hideTrap();
-				MainProcessCode.sub_state = ((int)(3));
-				warp_out_timer = ((float)(0));
-				warp_out_type = ((int)(1));
+				MainProcessCode.sub_state = 3;
+				warp_out_timer = 0;
+				warp_out_type = 1;
 			}
 		}
 		 else
@@ -678,7 +678,7 @@ public partial class PlayCode : MonoBehaviour
 			{
 				SoundCode.playSE(0, true);
 				popupHint = false;
-				mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayBase.transform.FindChild("popupHint/anim")).GetComponent(typeof(Animation))))), "popup_out");
+				mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupHint/anim").GetComponent(typeof(Animation)), "popup_out");
 				mainProcessCode.hideTrap();
 			}
 		}
@@ -696,7 +696,7 @@ public partial class PlayCode : MonoBehaviour
 				playerController.enabled = true;
 				objectPlayerMapObjectHit.SetActive(true);
 				popupCongra = false;
-				mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayBase.transform.FindChild("popupCongra/anim")).GetComponent(typeof(Animation))))), "popup_out");
+				mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupCongra/anim").GetComponent(typeof(Animation)), "popup_out");
 				mainProcessCode.hideTrap();
 			}
 		}
@@ -708,7 +708,7 @@ public partial class PlayCode : MonoBehaviour
 				// below 0.
 				if (hint_open_timer != 0f)
 				{
-					hint_open_timer = ((float)((double)hint_open_timer-(double)(copy_delta_time * 1f)));
+					hint_open_timer = (float)(hint_open_timer - copy_delta_time * 1f);
 					if (!(hint_open_timer>0))
 					{
 						hint_open_timer = 0f;
@@ -719,23 +719,23 @@ public partial class PlayCode : MonoBehaviour
 				// if hints 0 to 4 exist, the order is 0,1,2,3,4,0.
 				if (map_change_to_open_hint_timer != 0f)
 				{
-					map_change_to_open_hint_timer = ((float)((double)map_change_to_open_hint_timer-(double)(copy_delta_time * 1f)));
+					map_change_to_open_hint_timer = (float)(map_change_to_open_hint_timer - copy_delta_time * 1f);
 					if (!(map_change_to_open_hint_timer>0))
 					{
-						map_change_to_open_hint_timer = ((float)(0f));
+						map_change_to_open_hint_timer = 0f;
 						set_hint = true;
 						setStatusPopupHint(MainProcessCode.data_hint_count);
-						MainProcessCode.data_hint_count = ((int)(MainProcessCode.data_hint_count + 1));
+						MainProcessCode.data_hint_count = MainProcessCode.data_hint_count + 1;
 						if (MainProcessCode.data_hint_count >= 16)
 						{
-							MainProcessCode.data_hint_count = ((int)(0));
+							MainProcessCode.data_hint_count = 0;
 						}
 						if (string.Empty == DataCode.getDataHint_HINT(MainProcessCode.data_hint_count))
 						{
-							MainProcessCode.data_hint_count = ((int)(0));
+							MainProcessCode.data_hint_count = 0;
 						}
 						popupHint = true;
-						mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayBase.transform.FindChild("popupHint/anim")).GetComponent(typeof(Animation))))), "popup_in");
+						mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupHint/anim").GetComponent(typeof(Animation)), "popup_in");
 						mainProcessCode.showTrap();
 					}
 				}
@@ -743,18 +743,18 @@ public partial class PlayCode : MonoBehaviour
 				// cannot move the player under the popup.
 				if (map_change_to_open_hint_timer == 0f && !set_hint)
 				{
-					ray0_is_ground = ((int)(0));
-					ray1_is_ground = ((int)(0));
+					ray0_is_ground = 0;
+					ray1_is_ground = 0;
 					// These two rays start 0.475 to each side of the player and reach 2 units
 					// down. They check the ground under each edge, but the results are not used in
 					// this method.
-					if (Physics.Raycast(((Vector3)((objectPlayerBase.transform.position) + (Vector3.left * 0.475f))), ((Vector3)(Vector3.down)), out hit0, ((float)(2))))
+					if (Physics.Raycast(objectPlayerBase.transform.position + Vector3.left * 0.475f, Vector3.down, out hit0, 2f))
 					{
-						ray0_is_ground = ((int)(1));
+						ray0_is_ground = 1;
 					}
-					if (Physics.Raycast(((Vector3)((objectPlayerBase.transform.position) + (Vector3.right * 0.475f))), ((Vector3)(Vector3.down)), out hit1, ((float)(2))))
+					if (Physics.Raycast(objectPlayerBase.transform.position + Vector3.right * 0.475f, Vector3.down, out hit1, 2f))
 					{
-						ray1_is_ground = ((int)(1));
+						ray1_is_ground = 1;
 					}
 					for (loopi=0;
 					loopi<2;
@@ -765,7 +765,7 @@ public partial class PlayCode : MonoBehaviour
 						// probe. Any release stops walking.
 						if (InputCode.input_status[loopi] == 3000)
 						{
-							InputCode.input_status[loopi] = ((int)(0));
+							InputCode.input_status[loopi] = 0;
 							if (walk_on == 0)
 							{
 								if (playerController.isGrounded == TRUE || player_under_hit == 1)
@@ -773,19 +773,19 @@ public partial class PlayCode : MonoBehaviour
 									if (jump_on == 0)
 									{
 										SoundCode.playSE(2, true);
-										jump_on = ((int)(1));
-										jump_type = ((int)(0));
+										jump_on = 1;
+										jump_type = 0;
 										jump_timer = 90.0;
-										chara_jump_timer = ((float)(0.75f));
-										mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayerBase.transform.FindChild("anim")).GetComponent(typeof(Animation))))), "chara_jump");
+										chara_jump_timer = 0.75f;
+										mainProcessCode.setAnimation((Animation)objectPlayerBase.transform.FindChild("anim").GetComponent(typeof(Animation)), "chara_jump");
 									}
 								}
 							}
-							input_flag = ((int)(0));
-							walk_on = ((int)(0));
-							if (TRUE == mainProcessCode.checkIsPlayAnimation((Animation)(((Component)(objectPlayerBase.transform.FindChild("anim")).GetComponent(typeof(Animation)))), "chara_walk"))
+							input_flag = 0;
+							walk_on = 0;
+							if (TRUE == mainProcessCode.checkIsPlayAnimation((Animation)objectPlayerBase.transform.FindChild("anim").GetComponent(typeof(Animation)), "chara_walk"))
 							{
-								mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayerBase.transform.FindChild("anim")).GetComponent(typeof(Animation))))), "chara_wait");
+								mainProcessCode.setAnimation((Animation)objectPlayerBase.transform.FindChild("anim").GetComponent(typeof(Animation)), "chara_wait");
 							}
 						}
 					}
@@ -801,35 +801,35 @@ public partial class PlayCode : MonoBehaviour
 						// straight up or down set input_flag but not walk_on.
 						if (InputCode.input_status[loopi] == 2000)
 						{
-							InputCode.input_status[loopi] = ((int)(0));
-							input_dist = ((float)(0));
-							input_radian = ((float)(0));
-							input_degree = ((int)(0));
-							input_pos = ((Vector2)(Vector2.zero));
-							input_now_pos = ((Vector2)(Vector2.zero));
-							input_pos.x = ((float)((InputCode.input_down_x[loopi]) / (UnityBuiltins.parseFloat(Screen.width))))*16f;
-							input_pos.y = ((float)((InputCode.input_down_y[loopi]) / (UnityBuiltins.parseFloat(Screen.height))))*9f;
-							input_now_pos.x = ((float)((InputCode.input_now_x[loopi]) / (UnityBuiltins.parseFloat(Screen.width))))*16f;
-							input_now_pos.y = ((float)((InputCode.input_now_y[loopi]) / (UnityBuiltins.parseFloat(Screen.height))))*9f;
-							input_dist = ((float)(Vector2.Distance(((Vector2)(input_pos)), ((Vector2)(input_now_pos))))) ;
-							input_radian = ((float)(Mathf.Atan2(((float)((input_pos.x) - (input_now_pos.x))), ((float)((input_pos.y) - (input_now_pos.y)))))) ;
-							input_degree = ((int)((input_radian) * 57.29578f));
+							InputCode.input_status[loopi] = 0;
+							input_dist = 0;
+							input_radian = 0;
+							input_degree = 0;
+							input_pos = Vector2.zero;
+							input_now_pos = Vector2.zero;
+							input_pos.x = InputCode.input_down_x[loopi] / Screen.width * 16f;
+							input_pos.y = InputCode.input_down_y[loopi] / Screen.height * 9f;
+							input_now_pos.x = InputCode.input_now_x[loopi] / Screen.width * 16f;
+							input_now_pos.y = InputCode.input_now_y[loopi] / Screen.height * 9f;
+							input_dist = Vector2.Distance(input_pos, input_now_pos);
+							input_radian = Mathf.Atan2(input_pos.x - input_now_pos.x, input_pos.y - input_now_pos.y);
+							input_degree = (int)(input_radian * 57.29578f);
 							if (input_degree < 0)
 							{
-								input_degree = ((int)((360) + (input_degree)));
+								input_degree = 360 + input_degree;
 							}
 							// A drag of 0.25 grid units or less counts as a tap and is ignored.
 							if (!(input_dist <= 0.25f))
 							{
 								if (input_degree > 45 && input_degree < 135)
 								{
-									walk_on = ((int)(1));
-									walk_type = ((int)(0));
+									walk_on = 1;
+									walk_type = 0;
 									if (!(chara_jump_timer>0))
 									{
-										if (mainProcessCode.checkIsPlayAnimation((Animation)(((Component)(objectPlayerBase.transform.FindChild("anim")).GetComponent(typeof(Animation)))), "chara_walk") != TRUE)
+										if (mainProcessCode.checkIsPlayAnimation((Animation)objectPlayerBase.transform.FindChild("anim").GetComponent(typeof(Animation)), "chara_walk") != TRUE)
 										{
-											mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayerBase.transform.FindChild("anim")).GetComponent(typeof(Animation))))), "chara_walk");
+											mainProcessCode.setAnimation((Animation)objectPlayerBase.transform.FindChild("anim").GetComponent(typeof(Animation)), "chara_walk");
 										}
 									}
 									// Flipping the sign of local z mirrors the character model to
@@ -840,22 +840,22 @@ public partial class PlayCode : MonoBehaviour
 								}
 								if (input_degree > 225 && input_degree < 315)
 								{
-									walk_on = ((int)(1));
-									walk_type = ((int)(1));
+									walk_on = 1;
+									walk_type = 1;
 									if (!(chara_jump_timer>0))
 									{
-										if (mainProcessCode.checkIsPlayAnimation((Animation)(((Component)(objectPlayerBase.transform.FindChild("anim")).GetComponent(typeof(Animation)))), "chara_walk") != TRUE)
+										if (mainProcessCode.checkIsPlayAnimation((Animation)objectPlayerBase.transform.FindChild("anim").GetComponent(typeof(Animation)), "chara_walk") != TRUE)
 										{
-											mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayerBase.transform.FindChild("anim")).GetComponent(typeof(Animation))))), "chara_walk");
+											mainProcessCode.setAnimation((Animation)objectPlayerBase.transform.FindChild("anim").GetComponent(typeof(Animation)), "chara_walk");
 										}
 									}
 									temp_pos = objectPlayerBase.transform.FindChild("anim/base/chara").transform.localScale;
 									temp_pos.z = 0.086f;
 									objectPlayerBase.transform.FindChild("anim/base/chara").transform.localScale = temp_pos;
 								}
-								input_flag = ((int)(1));
-								input_kakudo = ((int)(input_degree));
-								input_distance = ((float)(input_dist));
+								input_flag = 1;
+								input_kakudo = input_degree;
+								input_distance = input_dist;
 							}
 						}
 					}
@@ -872,24 +872,24 @@ public partial class PlayCode : MonoBehaviour
 						if ((-1) != player_left_side_hit_index && walk_type == 0)
 						{
 							move_next = true;
-							loopi = ((int)(player_left_side_hit_index));
-							loopj = ((int)(1));
+							loopi = player_left_side_hit_index;
+							loopj = 1;
 						}
 						 else
 						if (player_right_side_hit_index != (-1) && walk_type == 1)
 						{
 							move_next = true;
-							loopi = ((int)(player_right_side_hit_index));
-							loopj = ((int)(1));
+							loopi = player_right_side_hit_index;
+							loopj = 1;
 						}
 						if (move_next == TRUE)
 						{
-							cube_x = ((int)(Mathf.Abs(objectCube[loopi].transform.position.x)));
-							cube_y = ((int)(Mathf.Abs(objectCube[loopi].transform.position.y)));
+							cube_x = (int)Mathf.Abs(objectCube[loopi].transform.position.x);
+							cube_y = (int)Mathf.Abs(objectCube[loopi].transform.position.y);
 							// For example, a cube at (5, -3) gives 3*64+5 = 197, and the cell
 							// above it is 197 - 64 = 133.
-							map_index = ((int)((((cube_y) * (64))) + (cube_x)));
-							map_index = ((int)((map_index) - (((64) * (loopj)))));
+							map_index = cube_y * 64 + cube_x;
+							map_index = map_index - 64 * loopj;
 							move_next = false;
 							if (map_index >= 0)
 							{
@@ -904,11 +904,11 @@ public partial class PlayCode : MonoBehaviour
 							}
 							if (move_next == TRUE && walk_on == 1)
 							{
-								jump_on = ((int)(1));
-								jump_type = ((int)(1));
+								jump_on = 1;
+								jump_type = 1;
 								jump_timer = 90.0;
-								chara_jump_timer = ((float)(0.1f));
-								mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayerBase.transform.FindChild("anim")).GetComponent(typeof(Animation))))), "chara_jump");
+								chara_jump_timer = 0.1f;
+								mainProcessCode.setAnimation((Animation)objectPlayerBase.transform.FindChild("anim").GetComponent(typeof(Animation)), "chara_jump");
 							}
 						}
 					}
@@ -925,36 +925,36 @@ public partial class PlayCode : MonoBehaviour
 						if ((-1) != player_left_side_hit_index && walk_type == 0)
 						{
 							move_next = true;
-							loopi = ((int)(player_left_side_hit_index));
-							loopj = ((int)(2));
+							loopi = player_left_side_hit_index;
+							loopj = 2;
 						}
 						 else
 						if (player_right_side_hit_index != (-1) && walk_type == 1)
 						{
 							move_next = true;
-							loopi = ((int)(player_right_side_hit_index));
-							loopj = ((int)(2));
+							loopi = player_right_side_hit_index;
+							loopj = 2;
 						}
 						 else
 						if (player_left_side_upper_hit_index != (-1) && walk_type == 0)
 						{
 							move_next = true;
-							loopi = ((int)(player_left_side_upper_hit_index));
-							loopj = ((int)(1));
+							loopi = player_left_side_upper_hit_index;
+							loopj = 1;
 						}
 						 else
 						if (player_right_side_upper_hit_index != (-1) && walk_type == 1)
 						{
 							move_next = true;
-							loopi = ((int)(player_right_side_upper_hit_index));
-							loopj = ((int)(1));
+							loopi = player_right_side_upper_hit_index;
+							loopj = 1;
 						}
 						if (move_next == TRUE)
 						{
-							cube_x = ((int)(Mathf.Abs(objectCube[loopi].transform.position.x)));
-							cube_y = ((int)(Mathf.Abs(objectCube[loopi].transform.position.y)));
-							map_index = ((int)((((cube_y) * (64))) + (cube_x)));
-							map_index = ((int)((map_index) - (((64) * (loopj)))));
+							cube_x = (int)Mathf.Abs(objectCube[loopi].transform.position.x);
+							cube_y = (int)Mathf.Abs(objectCube[loopi].transform.position.y);
+							map_index = cube_y * 64 + cube_x;
+							map_index = map_index - 64 * loopj;
 							move_next = false;
 							if (map_index >= 0)
 							{
@@ -969,11 +969,11 @@ public partial class PlayCode : MonoBehaviour
 							}
 							if (move_next == TRUE && walk_on == 1)
 							{
-								jump_on = ((int)(1));
-								jump_type = ((int)(2));
+								jump_on = 1;
+								jump_type = 2;
 								jump_timer = 90.0;
-								chara_jump_timer = ((float)(0.2f));
-								mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayerBase.transform.FindChild("anim")).GetComponent(typeof(Animation))))), "chara_jump");
+								chara_jump_timer = 0.2f;
+								mainProcessCode.setAnimation((Animation)objectPlayerBase.transform.FindChild("anim").GetComponent(typeof(Animation)), "chara_jump");
 							}
 						}
 					}
@@ -982,7 +982,7 @@ public partial class PlayCode : MonoBehaviour
 				// probe. CharacterController.Move does not add gravity on its own.
 				if (jump_on == 0 && player_under_hit == 0)
 				{
-					playerController.Move(((Vector3)(((Vector3)((((new Vector3(0f, -1, 0))) * (((float)(copy_delta_time)))) * 12f)))));
+					playerController.Move(new Vector3(0f, -1, 0) * (float)copy_delta_time * 12f);
 				}
 				// All jumps walk jump_timer from 90 toward 270 through sin_table, so vertical
 				// speed goes from +12 to about -12 units/s. The rate sets the length: 150/s takes
@@ -992,30 +992,30 @@ public partial class PlayCode : MonoBehaviour
 				{
 					if (jump_type == 0)
 					{
-						jump_timer = ((double)((((double)jump_timer) + (((double)(copy_delta_time * 150f)))))) ;
+						jump_timer = jump_timer + copy_delta_time * 150f;
 						if (!(jump_timer<270))
 						{
-							jump_on = ((int)(0));
+							jump_on = 0;
 						}
-						playerController.Move(((Vector3)(((Vector3)((((new Vector3(0f, ((float)(sin_table[UnityBuiltins.parseInt(jump_timer)])), 0f))) * (((float)(copy_delta_time)))) * 12f)))));
+						playerController.Move(new Vector3(0f, (float)sin_table[(int)jump_timer], 0f) * (float)copy_delta_time * 12f);
 					}
 					if (jump_type == 1)
 					{
-						jump_timer = ((double)((((double)jump_timer) + (((double)(copy_delta_time * 700f)))))) ;
+						jump_timer = jump_timer + copy_delta_time * 700f;
 						if (!(jump_timer<270))
 						{
-							jump_on = ((int)(0));
+							jump_on = 0;
 						}
-						playerController.Move(((Vector3)(((Vector3)((((new Vector3(0f, ((float)(sin_table[UnityBuiltins.parseInt(jump_timer)])), 0f))) * (((float)(copy_delta_time)))) * 12f)))));
+						playerController.Move(new Vector3(0f, (float)sin_table[(int)jump_timer], 0f) * (float)copy_delta_time * 12f);
 					}
 					if (jump_type == 2)
 					{
-						jump_timer = ((double)((((double)jump_timer) + (((double)(copy_delta_time * 370f)))))) ;
+						jump_timer = jump_timer + copy_delta_time * 370f;
 						if (!(jump_timer<270))
 						{
-							jump_on = ((int)(0));
+							jump_on = 0;
 						}
-						playerController.Move(((Vector3)(((Vector3)((((new Vector3(0f, ((float)(sin_table[UnityBuiltins.parseInt(jump_timer)])), 0f))) * (((float)(copy_delta_time)))) * 12f)))));
+						playerController.Move(new Vector3(0f, (float)sin_table[(int)jump_timer], 0f) * (float)copy_delta_time * 12f);
 					}
 				}
 				if (walk_on == 1)
@@ -1024,21 +1024,21 @@ public partial class PlayCode : MonoBehaviour
 					{
 						// walk_look moves the camera ahead of the player at 15 units/s and is
 						// capped at 7. It is not reset when walking stops.
-						walk_look = ((double)((((double)walk_look) + (((double)(copy_delta_time * 15f)))))) ;
+						walk_look = walk_look + copy_delta_time * 15f;
 						if (!(walk_look<7))
 						{
-							walk_look = ((double)(7)) ;
+							walk_look = 7;
 						}
-						playerController.Move(((Vector3)(((Vector3)((((Vector3.left *1)) * (((float)(copy_delta_time)))) * 8f)))));
+						playerController.Move(Vector3.left * 1 * (float)copy_delta_time * 8f);
 					}
 					if (walk_type == 1)
 					{
-						walk_look = ((double)((((double)walk_look) - (((double)(copy_delta_time * 15f)))))) ;
+						walk_look = walk_look - copy_delta_time * 15f;
 						if (!((walk_look)>-7))
 						{
-							walk_look = ((double)(-7)) ;
+							walk_look = -7;
 						}
-						playerController.Move(((Vector3)(((Vector3)((((Vector3.right *1)) * (((float)(copy_delta_time)))) * 8f)))));
+						playerController.Move(Vector3.right * 1 * (float)copy_delta_time * 8f);
 					}
 				}
 				// Falling below y = -80 counts as dropping off the map. The player is sent back to
@@ -1047,9 +1047,9 @@ public partial class PlayCode : MonoBehaviour
 				{
 					makeSaveData(MainProcessCode.data_stage);
 					mainProcessCode.saveData();
-					MainProcessCode.sub_state = ((int)(3));
-					warp_out_timer = ((float)(0));
-					warp_out_type = ((int)(0));
+					MainProcessCode.sub_state = 3;
+					warp_out_timer = 0;
+					warp_out_type = 0;
 				}
 				 else
 				{
@@ -1063,17 +1063,17 @@ public partial class PlayCode : MonoBehaviour
 						// can tell Up from Right.
 						if (ele_on[loopi] == 1)
 						{
-							ele_timer[loopi] = ((float)((double)ele_timer[loopi]-(double)(copy_delta_time * 1f)));
+							ele_timer[loopi] = (float)(ele_timer[loopi] - copy_delta_time * 1f);
 							if (!(ele_timer[loopi]>0))
 							{
-								ele_timer[loopi] = ((float)(6f));
+								ele_timer[loopi] = 6f;
 								for (loopj=0;
 								loopj<32;
 								loopj = (loopj) + (1))
 								{
 									if (objectEle[loopj] == null)
 									{
-										objectEle[loopj] = ((GameObject)(UnityEngine.Object.Instantiate(prefabEleBase))) as GameObject;
+										objectEle[loopj] = UnityEngine.Object.Instantiate(prefabEleBase) as GameObject;
 										if (ele_type[loopi] == 0)
 										{
 											objectEle[loopj].gameObject.name = "objectEleUp[" + loopj + "]";
@@ -1105,21 +1105,21 @@ public partial class PlayCode : MonoBehaviour
 							if (objectEle[loopi].gameObject.name.IndexOf("objectEleUp") != -1)
 							{
 								temp_pos = objectEle[loopi].transform.position;
-								temp_pos.y = ((float)(objectEle[loopi].transform.position.y + (((double)(copy_delta_time * 1f)))));
+								temp_pos.y = (float)(objectEle[loopi].transform.position.y + copy_delta_time * 1f);
 								objectEle[loopi].transform.position = temp_pos;
 								if (player_ele_hit_index == loopi)
 								{
-									playerController.Move(((Vector3)(((Vector3)((((new Vector3(0f, -1.2f, 0f))) * (((float)(copy_delta_time)))) * 1f)))));
+									playerController.Move(new Vector3(0f, -1.2f, 0f) * (float)copy_delta_time * 1f);
 								}
 							}
 							if (objectEle[loopi].gameObject.name.IndexOf("objectEleRight") != -1)
 							{
 								temp_pos = objectEle[loopi].transform.position;
-								temp_pos.x = ((float)(objectEle[loopi].transform.position.x + (((double)(copy_delta_time * 1f)))));
+								temp_pos.x = (float)(objectEle[loopi].transform.position.x + copy_delta_time * 1f);
 								objectEle[loopi].transform.position = temp_pos;
 								if (player_ele_hit_index == loopi)
 								{
-									playerController.Move(((Vector3)(((Vector3)((((new Vector3(1.2f, 0f, 0f))) * (((float)(copy_delta_time)))) * 1f)))));
+									playerController.Move(new Vector3(1.2f, 0f, 0f) * (float)copy_delta_time * 1f);
 								}
 							}
 							for (loopj=0;
@@ -1128,7 +1128,7 @@ public partial class PlayCode : MonoBehaviour
 							{
 								if (end_ele_on[loopj] == 1)
 								{
-									if (TRUE == hitCheck(((float)(objectEle[loopi].transform.position.x)), ((float)(objectEle[loopi].transform.position.y)), ((float)(0.5f)), ((float)(end_ele_pos[loopj].x)), ((float)(end_ele_pos[loopj].y)), ((float)(0.5f))))
+									if (TRUE == hitCheck(objectEle[loopi].transform.position.x, objectEle[loopi].transform.position.y, 0.5f, end_ele_pos[loopj].x, end_ele_pos[loopj].y, 0.5f))
 									{
 										UnityEngine.Object.Destroy(objectEle[loopi]);
 										objectEle[loopi] = null;
@@ -1146,9 +1146,9 @@ public partial class PlayCode : MonoBehaviour
 					{
 						SoundCode.playSE(1, true);
 						objectPlayerMapObjectHit.SetActive(false);
-						MainProcessCode.sub_state = ((int)(1));
-						warp_timer = ((float)(0.5f));
-						warp_in_index = ((int)(player_warp_hit_index));
+						MainProcessCode.sub_state = 1;
+						warp_timer = 0.5f;
+						warp_in_index = player_warp_hit_index;
 					}
 					 else
 					{
@@ -1157,12 +1157,12 @@ public partial class PlayCode : MonoBehaviour
 							SoundCode.stopBGM();
 							SoundCode.playSE(3, true);
 							objectPlayerMapObjectHit.SetActive(false);
-							input_flag = ((int)(0));
-							walk_on = ((int)(0));
-							mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayerBase.transform.FindChild("anim")).GetComponent(typeof(Animation))))), "chara_wait");
-							MainProcessCode.sub_state = ((int)(5));
-							gold_timer = ((float)(5f));
-							gold_index = ((int)(player_gold_hit_index));
+							input_flag = 0;
+							walk_on = 0;
+							mainProcessCode.setAnimation((Animation)objectPlayerBase.transform.FindChild("anim").GetComponent(typeof(Animation)), "chara_wait");
+							MainProcessCode.sub_state = 5;
+							gold_timer = 5f;
+							gold_index = player_gold_hit_index;
 						}
 						 else
 						{
@@ -1175,7 +1175,7 @@ public partial class PlayCode : MonoBehaviour
 									mainProcessCode.saveData();
 									setStatusPopupMoveCheck();
 									popupMoveCheck = true;
-									mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayBase.transform.FindChild("popupMoveCheck/anim")).GetComponent(typeof(Animation))))), "popup_in");
+									mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupMoveCheck/anim").GetComponent(typeof(Animation)), "popup_in");
 									mainProcessCode.showTrap();
 								}
 								if (TRUE == mainProcessCode.checkInput(10000160))
@@ -1185,7 +1185,7 @@ public partial class PlayCode : MonoBehaviour
 									mainProcessCode.saveData();
 									setStatusPopupConfig();
 									popupConfig = true;
-									mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayBase.transform.FindChild("popupConfig/anim")).GetComponent(typeof(Animation))))), "popup_in");
+									mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupConfig/anim").GetComponent(typeof(Animation)), "popup_in");
 									mainProcessCode.showTrap();
 								}
 							}
@@ -1203,22 +1203,22 @@ public partial class PlayCode : MonoBehaviour
 				playerController.enabled = false;
 				if (!(5f >= Vector3.Distance(objectMainCamera.transform.position, objectPlayerBase.transform.position)))
 				{
-					objectMainCamera.transform.Translate(((Vector3)((((((Vector3.forward))) * (((float)(copy_delta_time)))) * 10f))));
+					objectMainCamera.transform.Translate(Vector3.forward * (float)copy_delta_time * 10f);
 				}
-				warp_timer = ((float)((double)warp_timer-((double)copy_delta_time)));
+				warp_timer = (float)(warp_timer - copy_delta_time);
 				if (!(warp_timer>=0))
 				{
 					makeSaveData(MainProcessCode.data_stage);
 					mainProcessCode.saveData();
-					mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayBase.transform.FindChild("anim/base/warp_fade")).GetComponent(typeof(Animation))))), "warp_fade_out");
-					MainProcessCode.sub_state = ((int)(2));
-					warp_timer = ((float)(0.5f));
+					mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("anim/base/warp_fade").GetComponent(typeof(Animation)), "warp_fade_out");
+					MainProcessCode.sub_state = 2;
+					warp_timer = 0.5f;
 				}
 			}
 			 else
 			if (MainProcessCode.sub_state == 2)
 			{
-				warp_timer = ((float)((double)warp_timer-((double)copy_delta_time)));
+				warp_timer = (float)(warp_timer - copy_delta_time);
 				if (!(warp_timer>=0))
 				{
 					// Searches up to 128 warp rows for the one whose entry matches this stage and
@@ -1233,12 +1233,12 @@ public partial class PlayCode : MonoBehaviour
 						{
 							if (DataCode.getDataWarp_IN_INDEX(loopi) == warp_in_index)
 							{
-								MainProcessCode.data_stage = ((int)(DataCode.getDataWarp_OUT_MAP(loopi)));
-								MainProcessCode.data_player_on = ((int)(1));
-								MainProcessCode.data_player_x = ((float)(objectCube[DataCode.getDataWarp_OUT_INDEX(loopi)].transform.position.x));
-								MainProcessCode.data_player_y = ((float)(objectCube[DataCode.getDataWarp_OUT_INDEX(loopi)].transform.position.y));
-								MainProcessCode.data_warp_out_stage = ((int)(DataCode.getDataWarp_OUT_MAP(loopi)));
-								MainProcessCode.data_warp_out_index = ((int)(DataCode.getDataWarp_OUT_INDEX(loopi)));
+								MainProcessCode.data_stage = DataCode.getDataWarp_OUT_MAP(loopi);
+								MainProcessCode.data_player_on = 1;
+								MainProcessCode.data_player_x = objectCube[DataCode.getDataWarp_OUT_INDEX(loopi)].transform.position.x;
+								MainProcessCode.data_player_y = objectCube[DataCode.getDataWarp_OUT_INDEX(loopi)].transform.position.y;
+								MainProcessCode.data_warp_out_stage = DataCode.getDataWarp_OUT_MAP(loopi);
+								MainProcessCode.data_warp_out_index = DataCode.getDataWarp_OUT_INDEX(loopi);
 								break;
 							}
 						}
@@ -1249,27 +1249,27 @@ public partial class PlayCode : MonoBehaviour
 					mainProcessCode.saveData();
 					playerController.enabled = true;
 					objectPlayerMapObjectHit.SetActive(true);
-					mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayBase.transform.FindChild("anim/base/warp_fade")).GetComponent(typeof(Animation))))), "warp_fade_in");
-					MainProcessCode.sub_state = ((int)(0));
-					warp_timer = ((float)(0));
+					mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("anim/base/warp_fade").GetComponent(typeof(Animation)), "warp_fade_in");
+					MainProcessCode.sub_state = 0;
+					warp_timer = 0;
 				}
 			}
 			 else
 			if (MainProcessCode.sub_state == 3)
 			{
 				playerController.enabled = false;
-				warp_out_timer = ((float)((double)warp_out_timer-((double)copy_delta_time)));
+				warp_out_timer = (float)(warp_out_timer - copy_delta_time);
 				if (!(warp_out_timer>=0))
 				{
-					mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayBase.transform.FindChild("anim/base/warp_fade")).GetComponent(typeof(Animation))))), "warp_fade_out");
-					MainProcessCode.sub_state = ((int)(4));
-					warp_out_timer = ((float)(0.5f));
+					mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("anim/base/warp_fade").GetComponent(typeof(Animation)), "warp_fade_out");
+					MainProcessCode.sub_state = 4;
+					warp_out_timer = 0.5f;
 				}
 			}
 			 else
 			if (MainProcessCode.sub_state == 4)
 			{
-				warp_out_timer = ((float)((double)warp_out_timer-((double)copy_delta_time)));
+				warp_out_timer = (float)(warp_out_timer - copy_delta_time);
 				if (!(warp_out_timer>=0))
 				{
 					if (warp_out_type == 0)
@@ -1282,10 +1282,10 @@ public partial class PlayCode : MonoBehaviour
 							{
 								if (DataCode.getDataWarp_OUT_INDEX(loopi) == MainProcessCode.data_warp_out_index)
 								{
-									MainProcessCode.data_stage = ((int)(DataCode.getDataWarp_OUT_MAP(loopi)));
-									MainProcessCode.data_player_on = ((int)(1));
-									MainProcessCode.data_player_x = ((float)(objectCube[DataCode.getDataWarp_OUT_INDEX(loopi)].transform.position.x));
-									MainProcessCode.data_player_y = ((float)(objectCube[DataCode.getDataWarp_OUT_INDEX(loopi)].transform.position.y));
+									MainProcessCode.data_stage = DataCode.getDataWarp_OUT_MAP(loopi);
+									MainProcessCode.data_player_on = 1;
+									MainProcessCode.data_player_x = objectCube[DataCode.getDataWarp_OUT_INDEX(loopi)].transform.position.x;
+									MainProcessCode.data_player_y = objectCube[DataCode.getDataWarp_OUT_INDEX(loopi)].transform.position.y;
 									break;
 								}
 							}
@@ -1293,7 +1293,7 @@ public partial class PlayCode : MonoBehaviour
 						// data_stage is set again from data_warp_out_stage after the search, so
 						// the return always goes to the saved warp exit stage even when no row
 						// matches.
-						MainProcessCode.data_stage = ((int)(MainProcessCode.data_warp_out_stage));
+						MainProcessCode.data_stage = MainProcessCode.data_warp_out_stage;
 						destroyGame();
 						setGame(MainProcessCode.data_stage);
 						makeSaveData(MainProcessCode.data_stage);
@@ -1303,8 +1303,8 @@ public partial class PlayCode : MonoBehaviour
 					if (warp_out_type == 1)
 					{
 						destroyGame();
-						MainProcessCode.data_stage = ((int)(0));
-						MainProcessCode.data_player_on = ((int)(0));
+						MainProcessCode.data_stage = 0;
+						MainProcessCode.data_player_on = 0;
 						setGame(MainProcessCode.data_stage);
 						makeSaveData(MainProcessCode.data_stage);
 						mainProcessCode.saveData();
@@ -1312,10 +1312,10 @@ public partial class PlayCode : MonoBehaviour
 					playerController.enabled = true;
 					// popupMoveCheck plays "popup_out" here, after the fade, because choosing an
 					// option did not run the out animation.
-					mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayBase.transform.FindChild("popupMoveCheck/anim")).GetComponent(typeof(Animation))))), "popup_out");
-					mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayBase.transform.FindChild("anim/base/warp_fade")).GetComponent(typeof(Animation))))), "warp_fade_in");
-					MainProcessCode.sub_state = ((int)(0));
-					warp_out_timer = ((float)(0));
+					mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupMoveCheck/anim").GetComponent(typeof(Animation)), "popup_out");
+					mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("anim/base/warp_fade").GetComponent(typeof(Animation)), "warp_fade_in");
+					MainProcessCode.sub_state = 0;
+					warp_out_timer = 0;
 				}
 			}
 			 else
@@ -1326,29 +1326,29 @@ public partial class PlayCode : MonoBehaviour
 				// congratulation popup.
 				if (!(7.5f >= Vector3.Distance(objectMainCamera.transform.position, objectPlayerBase.transform.position)))
 				{
-					objectMainCamera.transform.Translate(((Vector3)((((((Vector3.forward))) * (((float)(copy_delta_time)))) * 4f))));
+					objectMainCamera.transform.Translate(Vector3.forward * (float)copy_delta_time * 4f);
 				}
-				gold_timer = ((float)((double)gold_timer-((double)copy_delta_time)));
+				gold_timer = (float)(gold_timer - copy_delta_time);
 				if (!(gold_timer>=0))
 				{
-					MainProcessCode.sub_state = ((int)(0));
-					gold_timer = ((float)(0f));
+					MainProcessCode.sub_state = 0;
+					gold_timer = 0f;
 					setStatusPopupCongra();
 					popupCongra = true;
-					mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayBase.transform.FindChild("popupCongra/anim")).GetComponent(typeof(Animation))))), "popup_in");
+					mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupCongra/anim").GetComponent(typeof(Animation)), "popup_in");
 					mainProcessCode.showTrap();
 				}
 			}
 			// The probe results are cleared after the play logic. They must be set again by
 			// collision callbacks before the next frame; -1 and 0 mean no contact.
-			player_left_side_hit_index = ((int)(-1));
-			player_right_side_hit_index = ((int)(-1));
-			player_left_side_upper_hit_index = ((int)(-1));
-			player_right_side_upper_hit_index = ((int)(-1));
-			player_under_hit = ((int)(0));
-			player_warp_hit_index = ((int)(-1));
-			player_gold_hit_index = ((int)(-1));
-			player_ele_hit_index = ((int)(-1));
+			player_left_side_hit_index = -1;
+			player_right_side_hit_index = -1;
+			player_left_side_upper_hit_index = -1;
+			player_right_side_upper_hit_index = -1;
+			player_under_hit = 0;
+			player_warp_hit_index = -1;
+			player_gold_hit_index = -1;
+			player_ele_hit_index = -1;
 		}
 	}
 	
@@ -1362,7 +1362,7 @@ public partial class PlayCode : MonoBehaviour
 		loopi<DataCode.MAP_MAX;
 		++loopi)
 		{
-			MainProcessCode.data_map[((int)((int)((loopi) + ((stage) * (DataCode.MAP_MAX)))))] = map_open[loopi];
+			MainProcessCode.data_map[loopi + stage * DataCode.MAP_MAX] = map_open[loopi];
 		}
 	}
 	
@@ -1374,42 +1374,42 @@ public partial class PlayCode : MonoBehaviour
 	/// </summary>
 	virtual public void	 setCamera()
 	{
-		double marker_dist_x = ((float)(0));
-		double marker_dist_y = ((float)(0));
-		double temp_distance = ((float)(0));
+		double marker_dist_x = 0;
+		double marker_dist_y = 0;
+		double temp_distance = 0;
 		Vector3 camera_pos = Vector3.zero;
-		marker_dist_x = ((float)(UnityEngine.Vector3.Distance(((Vector3)(objectCameraMarkerUp.transform.position)), ((Vector3)(objectCameraMarkerDown.transform.position)))));
-		marker_dist_y = ((float)(UnityEngine.Vector3.Distance(((Vector3)(objectCameraMarkerLeft.transform.position)), ((Vector3)(objectCameraMarkerRight.transform.position)))));
+		marker_dist_x = Vector3.Distance(objectCameraMarkerUp.transform.position, objectCameraMarkerDown.transform.position);
+		marker_dist_y = Vector3.Distance(objectCameraMarkerLeft.transform.position, objectCameraMarkerRight.transform.position);
 		marker_dist_x = ((marker_dist_x) * (0.4f));
 		marker_dist_y = ((marker_dist_y) * (0.4f));
 		if (!(marker_dist_x<marker_dist_y))
 		{
-			temp_distance = ((double)(marker_dist_x)) ;
+			temp_distance = marker_dist_x;
 		}
 		if (!(marker_dist_y<marker_dist_x))
 		{
-			temp_distance = ((double)(marker_dist_y)) ;
+			temp_distance = marker_dist_y;
 		}
 		if (!(temp_distance <= CAMERA_DISTANCE_MAX))
 		{
-			temp_distance = ((double)(CAMERA_DISTANCE_MAX)) ;
+			temp_distance = CAMERA_DISTANCE_MAX;
 		}
-		camera_distance = ((double)((((double)camera_distance) + (((double)(copy_delta_time * 5f)))))) ;
+		camera_distance = camera_distance + copy_delta_time * 5f;
 		if (!(camera_distance <= temp_distance))
 		{
-			camera_distance = ((double)(temp_distance)) ;
+			camera_distance = temp_distance;
 		}
-		objectMainCamera.transform.position = ((Vector3)(objectPlayerBase.transform.position)) ;
+		objectMainCamera.transform.position = objectPlayerBase.transform.position;
 		camera_pos = objectMainCamera.transform.position;
-		camera_pos.x = ((float)(objectMainCamera.transform.position.x + walk_look));
+		camera_pos.x = (float)(objectMainCamera.transform.position.x + walk_look);
 		objectMainCamera.transform.position = camera_pos;
 		camera_pos = objectMainCamera.transform.position;
 		camera_pos.y = objectMainCamera.transform.position.y + 6f;
 		objectMainCamera.transform.position = camera_pos;
 		camera_pos = objectMainCamera.transform.position;
-		camera_pos.z = ((float)(objectMainCamera.transform.position.z - (5.0f + camera_distance)));
+		camera_pos.z = (float)(objectMainCamera.transform.position.z - (5.0f + camera_distance));
 		objectMainCamera.transform.position = camera_pos;
-		objectMainCamera.transform.LookAt(((Vector3)(new Vector3(objectPlayerBase.transform.position.x, objectPlayerBase.transform.position.y, objectPlayerBase.transform.position.z))));
+		objectMainCamera.transform.LookAt(new Vector3(objectPlayerBase.transform.position.x, objectPlayerBase.transform.position.y, objectPlayerBase.transform.position.z));
 	}
 	
 	virtual public void	 setComplete()
@@ -1417,7 +1417,7 @@ public partial class PlayCode : MonoBehaviour
 		bool TRUE = true;
 		int loopi = 0;
 		int count = 0;
-		float complete_rate = ((float)(0));
+		float complete_rate = 0;
 		string temp_str = string.Empty;
 		string int_str = string.Empty;
 		string po_str = string.Empty;
@@ -1427,24 +1427,24 @@ public partial class PlayCode : MonoBehaviour
 		{
 			if (TRUE == map_open[loopi])
 			{
-				count = ((int)((count) + (1)));
+				count = count + 1;
 			}
 		}
 		// The share is open cells over complete_max, capped at 100. It is shown as whole digits
 		// with smaller decimals. For example, 37 of 120 gives "30.83" and is drawn as
 		// 30<size=70>.83%</size>. If complete_max is 0, the float division gives infinity or NaN
 		// and not an exception.
-		complete_rate = ((float)((UnityBuiltins.parseFloat(count)) / (UnityBuiltins.parseFloat(complete_max))))*100f;
+		complete_rate = (float)count / complete_max * 100f;
 		if (!(complete_rate<100f))
 		{
-			complete_rate = ((float)(100f));
+			complete_rate = 100f;
 		}
 		// InvariantCulture makes sure the decimal point is '.', which the IndexOf split below
 		// depends on.
 		temp_str = complete_rate.ToString("F2", System.Globalization.CultureInfo.InvariantCulture);
 		int_str = temp_str.Substring(0, temp_str.IndexOf("."));
 		po_str = temp_str.Substring(temp_str.IndexOf(".") + 1);
-		((TextMesh)((Component)(objectPlayBase.transform.FindChild("anim/base/text")).GetComponent(typeof(TextMesh)))).text = int_str + "<size=70>." + po_str + "%</size>";
+		((TextMesh)objectPlayBase.transform.FindChild("anim/base/text").GetComponent(typeof(TextMesh))).text = int_str + "<size=70>." + po_str + "%</size>";
 	}
 	
 	/// <summary>
@@ -1454,15 +1454,15 @@ public partial class PlayCode : MonoBehaviour
 	/// </summary>
 	virtual public void	 makeSaveData(int stage)
 	{
-		MainProcessCode.data_stage = ((int)(stage));
-		MainProcessCode.data_player_on = ((int)(1));
-		MainProcessCode.data_player_x = ((float)(objectPlayerBase.transform.position.x));
-		MainProcessCode.data_player_y = ((float)(objectPlayerBase.transform.position.y));
-		MainProcessCode.data_marker_on[((int)(MainProcessCode.data_stage))] = ((int)(1));
-		MainProcessCode.data_marker_up[((int)(MainProcessCode.data_stage))] = ((int)(camera_marker_up));
-		MainProcessCode.data_marker_down[((int)(MainProcessCode.data_stage))] = ((int)(camera_marker_down));
-		MainProcessCode.data_marker_left[((int)(MainProcessCode.data_stage))] = ((int)(camera_marker_left));
-		MainProcessCode.data_marker_right[((int)(MainProcessCode.data_stage))] = ((int)(camera_marker_right));
+		MainProcessCode.data_stage = stage;
+		MainProcessCode.data_player_on = 1;
+		MainProcessCode.data_player_x = objectPlayerBase.transform.position.x;
+		MainProcessCode.data_player_y = objectPlayerBase.transform.position.y;
+		MainProcessCode.data_marker_on[MainProcessCode.data_stage] = 1;
+		MainProcessCode.data_marker_up[MainProcessCode.data_stage] = camera_marker_up;
+		MainProcessCode.data_marker_down[MainProcessCode.data_stage] = camera_marker_down;
+		MainProcessCode.data_marker_left[MainProcessCode.data_stage] = camera_marker_left;
+		MainProcessCode.data_marker_right[MainProcessCode.data_stage] = camera_marker_right;
 		saveMapOpen(MainProcessCode.data_stage);
 	}
 	
@@ -1476,58 +1476,58 @@ public partial class PlayCode : MonoBehaviour
 	{
 		bool TRUE = true;
 		Vector3 temp_pos = Vector3.zero;
-		objectPlayerMapHit.transform.position = ((Vector3)(objectPlayerBase.transform.position));
-		objectPlayerLeftSideHit.transform.position = ((Vector3)(objectPlayerBase.transform.position));
+		objectPlayerMapHit.transform.position = objectPlayerBase.transform.position;
+		objectPlayerLeftSideHit.transform.position = objectPlayerBase.transform.position;
 		temp_pos = objectPlayerLeftSideHit.transform.position;
 		temp_pos.y = objectPlayerLeftSideHit.transform.position.y - 0.4f;
 		objectPlayerLeftSideHit.transform.position = temp_pos;
-		objectPlayerRightSideHit.transform.position = ((Vector3)(objectPlayerBase.transform.position));
+		objectPlayerRightSideHit.transform.position = objectPlayerBase.transform.position;
 		temp_pos = objectPlayerRightSideHit.transform.position;
 		temp_pos.y = objectPlayerRightSideHit.transform.position.y - 0.4f;
 		objectPlayerRightSideHit.transform.position = temp_pos;
-		objectPlayerLeftSideUpperHit.transform.position = ((Vector3)(objectPlayerBase.transform.position));
+		objectPlayerLeftSideUpperHit.transform.position = objectPlayerBase.transform.position;
 		temp_pos = objectPlayerLeftSideUpperHit.transform.position;
 		temp_pos.y = objectPlayerLeftSideUpperHit.transform.position.y + 0.4f;
 		objectPlayerLeftSideUpperHit.transform.position = temp_pos;
-		objectPlayerRightSideUpperHit.transform.position = ((Vector3)(objectPlayerBase.transform.position));
+		objectPlayerRightSideUpperHit.transform.position = objectPlayerBase.transform.position;
 		temp_pos = objectPlayerRightSideUpperHit.transform.position;
 		temp_pos.y = objectPlayerRightSideUpperHit.transform.position.y + 0.4f;
 		objectPlayerRightSideUpperHit.transform.position = temp_pos;
-		objectPlayerUnderHit.transform.position = ((Vector3)(objectPlayerBase.transform.position));
+		objectPlayerUnderHit.transform.position = objectPlayerBase.transform.position;
 		temp_pos = objectPlayerUnderHit.transform.position;
 		temp_pos.y = objectPlayerUnderHit.transform.position.y - 0.75f;
 		objectPlayerUnderHit.transform.position = temp_pos;
-		objectPlayerMapObjectHit.transform.position = ((Vector3)(objectPlayerBase.transform.position));
+		objectPlayerMapObjectHit.transform.position = objectPlayerBase.transform.position;
 		temp_pos = objectPlayerMapObjectHit.transform.position;
 		temp_pos.y = objectPlayerMapObjectHit.transform.position.y - 0.4f;
 		objectPlayerMapObjectHit.transform.position = temp_pos;
 		temp_pos = objectCameraMarkerUp.transform.position;
-		temp_pos.y = ((float)(camera_marker_up));
+		temp_pos.y = camera_marker_up;
 		objectCameraMarkerUp.transform.position = temp_pos;
 		temp_pos = objectCameraMarkerDown.transform.position;
-		temp_pos.y = ((float)(camera_marker_down));
+		temp_pos.y = camera_marker_down;
 		objectCameraMarkerDown.transform.position = temp_pos;
 		temp_pos = objectCameraMarkerLeft.transform.position;
-		temp_pos.x = ((float)(camera_marker_left));
+		temp_pos.x = camera_marker_left;
 		objectCameraMarkerLeft.transform.position = temp_pos;
 		temp_pos = objectCameraMarkerRight.transform.position;
-		temp_pos.x = ((float)(camera_marker_right));
+		temp_pos.x = camera_marker_right;
 		objectCameraMarkerRight.transform.position = temp_pos;
 		if (chara_jump_timer != 0f)
 		{
-			chara_jump_timer = ((float)((double)chara_jump_timer-((double)copy_delta_time * 1f)));
+			chara_jump_timer = (float)(chara_jump_timer - copy_delta_time * 1f);
 			if (!(chara_jump_timer>0))
 			{
-				chara_jump_timer = ((float)(0f));
-				if (TRUE == mainProcessCode.checkIsPlayAnimation((Animation)(((Component)(objectPlayerBase.transform.FindChild("anim")).GetComponent(typeof(Animation)))), "chara_jump"))
+				chara_jump_timer = 0f;
+				if (TRUE == mainProcessCode.checkIsPlayAnimation((Animation)objectPlayerBase.transform.FindChild("anim").GetComponent(typeof(Animation)), "chara_jump"))
 				{
 					if (walk_on == 0)
 					{
-						mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayerBase.transform.FindChild("anim")).GetComponent(typeof(Animation))))), "chara_wait");
+						mainProcessCode.setAnimation((Animation)objectPlayerBase.transform.FindChild("anim").GetComponent(typeof(Animation)), "chara_wait");
 					}
 					 else
 					{
-						mainProcessCode.setAnimation(((Animation)(((Component)(objectPlayerBase.transform.FindChild("anim")).GetComponent(typeof(Animation))))), "chara_walk");
+						mainProcessCode.setAnimation((Animation)objectPlayerBase.transform.FindChild("anim").GetComponent(typeof(Animation)), "chara_walk");
 					}
 				}
 			}
@@ -1544,7 +1544,7 @@ public partial class PlayCode : MonoBehaviour
 		float x = bx - ax;
 		float y = by - ay;
 		float c = Mathf.Sqrt(x*x+y*y);
-		if (!(c >= ((float)(ar + br))))
+		if (!(c >= ar + br))
 		{
 			ret = true;
 		}
