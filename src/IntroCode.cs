@@ -31,7 +31,7 @@ public class IntroCode : MonoBehaviour
         MainProcessCode.sub_state = 0;
         MainProcessCode.wait_timer = 0;
         // 背景の生成。
-        objectIntroBase = (GameObject)GameObject.Instantiate((GameObject)Resources.Load("Prefabs/prefabIntroBase", typeof(GameObject))) as GameObject;
+        objectIntroBase = GameObject.Instantiate(Resources.Load("Prefabs/prefabIntroBase", typeof(GameObject))) as GameObject;
         // The popup root stays active and only its inner base is hidden, so the popup_in animation
         // can show it later.
         objectIntroBase.transform.FindChild("popupNewGame").gameObject.SetActive(true);
@@ -222,7 +222,7 @@ public class IntroCode : MonoBehaviour
                 // ポップアップを閉じる
                 popupNewGame = !tf;
                 // popup_out plays on the same node that popup_in uses when the popup opens.
-                mainProcessCode.setAnimation((Animation)((Component)objectIntroBase.transform.FindChild("popupNewGame/anim")).GetComponent(typeof(Animation)), "popup_out");
+                mainProcessCode.setAnimation((Animation)objectIntroBase.transform.FindChild("popupNewGame/anim").GetComponent(typeof(Animation)), "popup_out");
                 // トラップの非表示機能を有効にする
                 mainProcessCode.hideTrap();
 
@@ -280,7 +280,7 @@ public class IntroCode : MonoBehaviour
             {
                 SoundCode.playSE(0, true);
                 popupNewGame = tf;
-                mainProcessCode.setAnimation((Animation)((Component)objectIntroBase.transform.FindChild("popupNewGame/anim")).GetComponent(typeof(Animation)), "popup_in");
+                mainProcessCode.setAnimation((Animation)objectIntroBase.transform.FindChild("popupNewGame/anim").GetComponent(typeof(Animation)), "popup_in");
                 // トラップの非表示機能を無効にする
                 mainProcessCode.showTrap();
             }

@@ -72,7 +72,7 @@ public class MapCode : MonoBehaviour
 		var pixelData = texData.GetPixels32();
 		
 		// 画像
-		var tex1 = (( objectMapBase.transform.FindChild( "anim/base/map" ) as Transform ).GetComponent( typeof( SpriteRenderer ) ) as SpriteRenderer ).sprite.texture;
+		var tex1 = ( objectMapBase.transform.FindChild( "anim/base/map" ).GetComponent( typeof( SpriteRenderer ) ) as SpriteRenderer ).sprite.texture;
 		
 		for ( i=0; i<DataCode.MAP_MAX; i++ )
 		{
@@ -177,13 +177,13 @@ public class MapCode : MonoBehaviour
 		        if ( b == x ) {
 		            // 四角を表示
 		            float bb1 = -0.8f + ( (float)( b % 64 ) * 0.0257f );
-		            var vector1 = ( objectMapBase.transform.FindChild( "anim/base/rect" ) as Transform ).transform.position;
+		            var vector1 = objectMapBase.transform.FindChild( "anim/base/rect" ).transform.position;
 		            vector1.x = bb1;
-		            ( objectMapBase.transform.FindChild( "anim/base/rect" ) as Transform ).transform.position = vector1;
+		            objectMapBase.transform.FindChild( "anim/base/rect" ).transform.position = vector1;
 		            float bb2 = 3.4f - ( (float)( b / 64 ) * 0.0257f );
-		            var vector2 = ( objectMapBase.transform.FindChild( "anim/base/rect" ) as Transform ).transform.position;
+		            var vector2 = objectMapBase.transform.FindChild( "anim/base/rect" ).transform.position;
 		            vector2.y = bb2;
-		            ( objectMapBase.transform.FindChild( "anim/base/rect" ) as Transform ).transform.position = vector2;
+		            objectMapBase.transform.FindChild( "anim/base/rect" ).transform.position = vector2;
 		        }
 		        
 		        b++;
@@ -191,9 +191,9 @@ public class MapCode : MonoBehaviour
 		}
 		// The marker is shown only on the stage the player is actually in.
 		if ( stage == MainProcessCode.data_stage ) {
-    		( objectMapBase.transform.FindChild( "anim/base/rect" ) as Transform ).gameObject.SetActive( true );
+    		objectMapBase.transform.FindChild( "anim/base/rect" ).gameObject.SetActive( true );
 		} else {
-    		( objectMapBase.transform.FindChild( "anim/base/rect" ) as Transform ).gameObject.SetActive( false );
+    		objectMapBase.transform.FindChild( "anim/base/rect" ).gameObject.SetActive( false );
 		}
 	}
 	public virtual void setComplete()

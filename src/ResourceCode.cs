@@ -25,7 +25,7 @@ public class ResourceCode : MonoBehaviour{
         MainProcessCode.sub_state = 0;
         MainProcessCode.wait_timer = 0;
         
-        objectResourceBase = Instantiate((GameObject)Resources.Load("Prefabs/prefabResourceBase",typeof(GameObject))) as GameObject;
+        objectResourceBase = Instantiate(Resources.Load("Prefabs/prefabResourceBase",typeof(GameObject))) as GameObject;
         // The popup root is active, but its base stays hidden until the popup_in animation plays.
         objectResourceBase.transform.FindChild("popupError").gameObject.SetActive(true);
         objectResourceBase.transform.FindChild("popupError/anim/base").gameObject.SetActive(false);
