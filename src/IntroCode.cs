@@ -26,8 +26,8 @@ public class IntroCode : MonoBehaviour
     {
         // 変数と状態の初期化。
         mainProcessCode.destroyAll();
-        // 2000 is the title screen state; the sub state and wait timer restart from 0.
-        MainProcessCode.main_state = 2000;
+        // The title screen state; the sub state and wait timer restart from 0.
+        MainProcessCode.main_state = MainProcessCode.STATE_INTRO;
         MainProcessCode.sub_state = 0;
         MainProcessCode.wait_timer = 0;
         // 背景の生成。
@@ -216,7 +216,7 @@ public class IntroCode : MonoBehaviour
         if (popupNewGame == tf)
         {
             // やめる
-            if (mainProcessCode.checkInput(10000080) == tf)
+            if (mainProcessCode.checkInput(MainProcessCode.INPUT_CANCEL) == tf)
             {
                 SoundCode.playSE(0, true);
                 // ポップアップを閉じる
@@ -228,7 +228,7 @@ public class IntroCode : MonoBehaviour
 
             }
             // はじめる
-            if (mainProcessCode.checkInput(10000050) == tf)
+            if (mainProcessCode.checkInput(MainProcessCode.INPUT_SUBMIT) == tf)
             {
                 SoundCode.playSE(0, true);
 
@@ -259,7 +259,7 @@ public class IntroCode : MonoBehaviour
                 // ゲームデータを保存
                 mainProcessCode.saveData();
                 // ゲーム画面へ
-                mainProcessCode.setChangeState(3000, 0);
+                mainProcessCode.setChangeState(MainProcessCode.STATE_PLAY, 0);
                 // トラップの非表示機能を有効にする
                 mainProcessCode.hideTrap();
             }
@@ -271,7 +271,7 @@ public class IntroCode : MonoBehaviour
             {
                 SoundCode.playSE(0, true);
                 // ゲーム画面へ
-                mainProcessCode.setChangeState(3000, 0);
+                mainProcessCode.setChangeState(MainProcessCode.STATE_PLAY, 0);
                 // トラップの非表示機能を有効にする
                 mainProcessCode.hideTrap();
             }
@@ -350,7 +350,7 @@ public class IntroCode : MonoBehaviour
             if (mainProcessCode.checkInput(10000310) == tf)
             {
                 SoundCode.playSE(0, true);
-                mainProcessCode.setChangeState(5000, 0);
+                mainProcessCode.setChangeState(MainProcessCode.STATE_ENDING, 0);
             }
             // デバッグタッチ。
             if (mainProcessCode.checkInput(1000) == tf)

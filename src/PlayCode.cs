@@ -194,7 +194,7 @@ public partial class PlayCode : MonoBehaviour
 	{
 		int i = 0;
 		mainProcessCode.destroyAll();
-		MainProcessCode.main_state = 3000;
+		MainProcessCode.main_state = MainProcessCode.STATE_PLAY;
 		MainProcessCode.sub_state = 0;
 		MainProcessCode.wait_timer = 0;
 		// The popup roots are switched on while their anim/base children are switched off, so each
@@ -558,7 +558,7 @@ public partial class PlayCode : MonoBehaviour
 			if (TRUE == mainProcessCode.checkInput(10000060))
 			{
 				SoundCode.playSE(0, true);
-				mainProcessCode.setChangeState(2000, 0);
+				mainProcessCode.setChangeState(MainProcessCode.STATE_INTRO, 0);
 				mainProcessCode.hideTrap();
 			}
 			if (TRUE == mainProcessCode.checkInput(10000290))
@@ -567,7 +567,7 @@ public partial class PlayCode : MonoBehaviour
 				// The review prompt is shown only when no review has been given, the review flag
 				// is on, and the player has reached the map screen at least REVIEW_TO_MAP_COUNT -
 				// 1 times before. Otherwise the count is increased and the game goes straight to
-				// state 4000.
+				// the map.
 				if (MainProcessCode.data_is_review == 0 && DataCode.REVIEW_TO_MAP == 1 && DataCode.REVIEW_TO_MAP_COUNT - 1 <= MainProcessCode.data_map_look_count)
 				{
 					popupConfig = false;
@@ -582,7 +582,7 @@ public partial class PlayCode : MonoBehaviour
 					MainProcessCode.data_map_look_count = MainProcessCode.data_map_look_count + 1;
 					makeSaveData(MainProcessCode.data_stage);
 					mainProcessCode.saveData();
-					mainProcessCode.setChangeState(4000, 0);
+					mainProcessCode.setChangeState(MainProcessCode.STATE_MAP, 0);
 					mainProcessCode.hideTrap();
 				}
 			}
@@ -610,7 +610,7 @@ public partial class PlayCode : MonoBehaviour
 				SoundCode.playSE(0, true);
 				setStatusPopupConfig();
 			}
-			if (TRUE == mainProcessCode.checkInput(10000080))
+			if (TRUE == mainProcessCode.checkInput(MainProcessCode.INPUT_CANCEL))
 			{
 				SoundCode.playSE(0, true);
 				popupConfig = false;
@@ -621,16 +621,16 @@ public partial class PlayCode : MonoBehaviour
 		 else
 		if (TRUE == popupReviewCheck)
 		{
-			if (TRUE == mainProcessCode.checkInput(10000050))
+			if (TRUE == mainProcessCode.checkInput(MainProcessCode.INPUT_SUBMIT))
 			{
 				SoundCode.playSE(0, true);
 				mainProcessCode.hideTrap();
 				mainProcessCode.reviewCall();
 				makeSaveData(MainProcessCode.data_stage);
 				mainProcessCode.saveData();
-				mainProcessCode.setChangeState(4000, 0);
+				mainProcessCode.setChangeState(MainProcessCode.STATE_MAP, 0);
 			}
-			if (TRUE == mainProcessCode.checkInput(10000080))
+			if (TRUE == mainProcessCode.checkInput(MainProcessCode.INPUT_CANCEL))
 			{
 				SoundCode.playSE(0, true);
 				popupReviewCheck = false;
@@ -641,14 +641,14 @@ public partial class PlayCode : MonoBehaviour
 		 else
 		if (TRUE == popupMoveCheck)
 		{
-			if (TRUE == mainProcessCode.checkInput(10000080))
+			if (TRUE == mainProcessCode.checkInput(MainProcessCode.INPUT_CANCEL))
 			{
 				SoundCode.playSE(0, true);
 				popupMoveCheck = false;
 				mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupMoveCheck/anim").GetComponent(typeof(Animation)), "popup_out");
 				mainProcessCode.hideTrap();
 			}
-			if (TRUE == mainProcessCode.checkInput(10000050))
+			if (TRUE == mainProcessCode.checkInput(MainProcessCode.INPUT_SUBMIT))
 			{
 				SoundCode.playSE(0, true);
 				popupMoveCheck = false;
@@ -672,7 +672,7 @@ public partial class PlayCode : MonoBehaviour
 		 else
 		if (TRUE == popupHint)
 		{
-			if (TRUE == mainProcessCode.checkInput(10000080))
+			if (TRUE == mainProcessCode.checkInput(MainProcessCode.INPUT_CANCEL))
 			{
 				SoundCode.playSE(0, true);
 				popupHint = false;
@@ -683,7 +683,7 @@ public partial class PlayCode : MonoBehaviour
 		 else
 		if (TRUE == popupCongra)
 		{
-			if (TRUE == mainProcessCode.checkInput(10000080))
+			if (TRUE == mainProcessCode.checkInput(MainProcessCode.INPUT_CANCEL))
 			{
 				SoundCode.playSE(0, true);
 				if (SoundCode.checkBGM() != 0)

@@ -21,7 +21,7 @@ public class ResourceCode : MonoBehaviour{
         // Tears down the previous screen before this one builds its own objects.
         mainProcessCode.destroyAll();
         
-        MainProcessCode.main_state = 1000;
+        MainProcessCode.main_state = MainProcessCode.STATE_RESOURCE;
         MainProcessCode.sub_state = 0;
         MainProcessCode.wait_timer = 0;
         
@@ -51,14 +51,13 @@ public class ResourceCode : MonoBehaviour{
                 MainProcessCode.sub_state = 1;
                 break;
             case 1:
-                // 2000 means success and 3000 failure; any other status keeps waiting in this
-                // sub-state.
-                if(ConnectionCode.connection_status == 2000){
+                // Any other status keeps waiting in this sub-state.
+                if(ConnectionCode.connection_status == ConnectionCode.CONNECTION_SUCCESS){
                     MainProcessCode.sub_state = 2;
                     MainProcessCode.wait_timer = 0;
                     // Resets the connection so a later request starts clean.
                     connectionCode.connectionNull();
-                }else if(ConnectionCode.connection_status == 3000){
+                }else if(ConnectionCode.connection_status == ConnectionCode.CONNECTION_ERROR){
                     MainProcessCode.sub_state = 3;
                     connectionCode.connectionNull();
                     //ここにPOPUP表示
@@ -69,10 +68,10 @@ public class ResourceCode : MonoBehaviour{
                 // Random.Range with ints excludes the top value, so adding 1 lets the count reach
                 // TRAP_CENTER_COUNT_RAND itself.
                 MainProcessCode.trap_count = Random.Range(0,(DataCode.TRAP_CENTER_COUNT_RAND + 1));
-                mainProcessCode.setChangeState(2000,0);
+                mainProcessCode.setChangeState(MainProcessCode.STATE_INTRO,0);
                 break;
             case 3:
-                if(NEXT == mainProcessCode.checkInput(10000080)){
+                if(NEXT == mainProcessCode.checkInput(MainProcessCode.INPUT_CANCEL)){
                     SoundCode.playSE(0,true);
                     // Going back to 0 sends the request again, so a retry repeats the whole fetch.
                     MainProcessCode.sub_state = 0;
