@@ -218,7 +218,7 @@ public class IntroCode : MonoBehaviour
             // やめる
             if (mainProcessCode.checkInput(MainProcessCode.INPUT_CANCEL) == tf)
             {
-                SoundCode.playSE(0, true);
+                SoundCode.playSE(SoundCode.CURSOR, true);
                 // ポップアップを閉じる
                 popupNewGame = !tf;
                 // popup_out plays on the same node that popup_in uses when the popup opens.
@@ -230,7 +230,7 @@ public class IntroCode : MonoBehaviour
             // はじめる
             if (mainProcessCode.checkInput(MainProcessCode.INPUT_SUBMIT) == tf)
             {
-                SoundCode.playSE(0, true);
+                SoundCode.playSE(SoundCode.CURSOR, true);
 
                 //データの初期化
                 MainProcessCode.data_stage = 0;
@@ -269,7 +269,7 @@ public class IntroCode : MonoBehaviour
             // ニューゲーム
             if (mainProcessCode.checkInput(10000040) == tf)
             {
-                SoundCode.playSE(0, true);
+                SoundCode.playSE(SoundCode.CURSOR, true);
                 // ゲーム画面へ
                 mainProcessCode.setChangeState(MainProcessCode.STATE_PLAY, 0);
                 // トラップの非表示機能を有効にする
@@ -278,7 +278,7 @@ public class IntroCode : MonoBehaviour
             // オープンポップアップ
             if (mainProcessCode.checkInput(10000030) == tf)
             {
-                SoundCode.playSE(0, true);
+                SoundCode.playSE(SoundCode.CURSOR, true);
                 popupNewGame = tf;
                 mainProcessCode.setAnimation((Animation)objectIntroBase.transform.FindChild("popupNewGame/anim").GetComponent(typeof(Animation)), "popup_in");
                 // トラップの非表示機能を無効にする
@@ -293,7 +293,7 @@ public class IntroCode : MonoBehaviour
                 mainProcessCode.saveData();
                 // Played after the volume change, so muting makes this sound silent and unmuting
                 // makes it audible.
-                SoundCode.playSE(0, true);
+                SoundCode.playSE(SoundCode.CURSOR, true);
                 // Calling setStatus again swaps which sound button is visible.
                 setStatus();
             }
@@ -304,52 +304,52 @@ public class IntroCode : MonoBehaviour
                 SoundCode.setBGMVolume(MainProcessCode.data_volume);
                 SoundCode.setSEVolume(MainProcessCode.data_volume);
                 mainProcessCode.saveData();
-                SoundCode.playSE(0, true);
+                SoundCode.playSE(SoundCode.CURSOR, true);
                 setStatus();
             }
             // レビューを書く
             if (mainProcessCode.checkInput(10000000) == tf)
             {
-                SoundCode.playSE(0, true);
+                SoundCode.playSE(SoundCode.CURSOR, true);
                 mainProcessCode.reviewCall();
             }
             // キャプチャを取って、アプリにシェア
             if (mainProcessCode.checkInput(10000240) == tf)
             {
-                SoundCode.playSE(0, true);
+                SoundCode.playSE(SoundCode.CURSOR, true);
                 mainProcessCode.shareCall(DataCode.SOCIAL_MESSAGE, "share_image.png");
             }
             // おすすめ４つ
             if (mainProcessCode.checkInput(10000280) == tf)
             {
-                SoundCode.playSE(0, true);
+                SoundCode.playSE(SoundCode.CURSOR, true);
                 Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.school");
             }
             if (mainProcessCode.checkInput(10000281) == tf)
             {
-                SoundCode.playSE(0, true);
+                SoundCode.playSE(SoundCode.CURSOR, true);
                 Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.nandakore");
             }
             if (mainProcessCode.checkInput(10000282) == tf)
             {
-                SoundCode.playSE(0, true);
+                SoundCode.playSE(SoundCode.CURSOR, true);
                 Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.pixelmap");
             }
             if (mainProcessCode.checkInput(10000283) == tf)
             {
-                SoundCode.playSE(0, true);
+                SoundCode.playSE(SoundCode.CURSOR, true);
                 Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.tiisuu");
             }
             // プラポリ
             if (mainProcessCode.checkInput(10000330) == tf)
             {
-                SoundCode.playSE(0, true);
+                SoundCode.playSE(SoundCode.CURSOR, true);
                 Application.OpenURL("http://www.studio.example/web/pp.html");
             }
             // クレジットへ。
             if (mainProcessCode.checkInput(10000310) == tf)
             {
-                SoundCode.playSE(0, true);
+                SoundCode.playSE(SoundCode.CURSOR, true);
                 mainProcessCode.setChangeState(MainProcessCode.STATE_ENDING, 0);
             }
             // デバッグタッチ。

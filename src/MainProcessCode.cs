@@ -385,7 +385,7 @@ public class MainProcessCode : MonoBehaviour
 			// main_state processing nor InputCode.clearInput runs.
 			if(status_null == trap_center_flag){
 	    		if(status_null == checkInput(10000180)){
-					SoundCode.playSE(0,true);
+					SoundCode.playSE(SoundCode.CURSOR,true);
 					trap_center_flag = false;
    					objectTrapCenterBase.SetActive(false);
 					hideTrap();
@@ -404,21 +404,21 @@ public class MainProcessCode : MonoBehaviour
 			}else
 			if(status_null == review_flag){
 	    		if(status_null == checkInput(10000190)){
-					SoundCode.playSE(0,true);
+					SoundCode.playSE(SoundCode.CURSOR,true);
 					review_flag = false;
        				hideReview();
 				}
 	    		if(status_null == checkInput(10000200) || status_null == checkInput(10000210)){
-					SoundCode.playSE(0,true);
+					SoundCode.playSE(SoundCode.CURSOR,true);
        				changeReview();
 				}
 	    		if(status_null == checkInput(10000220)){
-					SoundCode.playSE(0,true);
+					SoundCode.playSE(SoundCode.CURSOR,true);
 					review_flag = false;
        				hideReview();
 				}
 	    		if(status_null == checkInput(10000230)){
-					SoundCode.playSE(0,true);
+					SoundCode.playSE(SoundCode.CURSOR,true);
 					review_flag = false;
        				hideReview();
 					reviewCall();

@@ -557,13 +557,13 @@ public partial class PlayCode : MonoBehaviour
 		{
 			if (TRUE == mainProcessCode.checkInput(10000060))
 			{
-				SoundCode.playSE(0, true);
+				SoundCode.playSE(SoundCode.CURSOR, true);
 				mainProcessCode.setChangeState(MainProcessCode.STATE_INTRO, 0);
 				mainProcessCode.hideTrap();
 			}
 			if (TRUE == mainProcessCode.checkInput(10000290))
 			{
-				SoundCode.playSE(0, true);
+				SoundCode.playSE(SoundCode.CURSOR, true);
 				// The review prompt is shown only when no review has been given, the review flag
 				// is on, and the player has reached the map screen at least REVIEW_TO_MAP_COUNT -
 				// 1 times before. Otherwise the count is increased and the game goes straight to
@@ -597,7 +597,7 @@ public partial class PlayCode : MonoBehaviour
 				mainProcessCode.saveData();
 				// The click sound plays after the volume change, so it is silent when muting and
 				// audible when unmuting.
-				SoundCode.playSE(0, true);
+				SoundCode.playSE(SoundCode.CURSOR, true);
 				setStatusPopupConfig();
 			}
 			if (TRUE == mainProcessCode.checkInput(10000020))
@@ -607,12 +607,12 @@ public partial class PlayCode : MonoBehaviour
 				SoundCode.setSEVolume(MainProcessCode.data_volume);
 				makeSaveData(MainProcessCode.data_stage);
 				mainProcessCode.saveData();
-				SoundCode.playSE(0, true);
+				SoundCode.playSE(SoundCode.CURSOR, true);
 				setStatusPopupConfig();
 			}
 			if (TRUE == mainProcessCode.checkInput(MainProcessCode.INPUT_CANCEL))
 			{
-				SoundCode.playSE(0, true);
+				SoundCode.playSE(SoundCode.CURSOR, true);
 				popupConfig = false;
 				mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupConfig/anim").GetComponent(typeof(Animation)), "popup_out");
 				mainProcessCode.hideTrap();
@@ -623,7 +623,7 @@ public partial class PlayCode : MonoBehaviour
 		{
 			if (TRUE == mainProcessCode.checkInput(MainProcessCode.INPUT_SUBMIT))
 			{
-				SoundCode.playSE(0, true);
+				SoundCode.playSE(SoundCode.CURSOR, true);
 				mainProcessCode.hideTrap();
 				mainProcessCode.reviewCall();
 				makeSaveData(MainProcessCode.data_stage);
@@ -632,7 +632,7 @@ public partial class PlayCode : MonoBehaviour
 			}
 			if (TRUE == mainProcessCode.checkInput(MainProcessCode.INPUT_CANCEL))
 			{
-				SoundCode.playSE(0, true);
+				SoundCode.playSE(SoundCode.CURSOR, true);
 				popupReviewCheck = false;
 				mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupReviewCheck/anim").GetComponent(typeof(Animation)), "popup_out");
 				mainProcessCode.hideTrap();
@@ -643,14 +643,14 @@ public partial class PlayCode : MonoBehaviour
 		{
 			if (TRUE == mainProcessCode.checkInput(MainProcessCode.INPUT_CANCEL))
 			{
-				SoundCode.playSE(0, true);
+				SoundCode.playSE(SoundCode.CURSOR, true);
 				popupMoveCheck = false;
 				mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupMoveCheck/anim").GetComponent(typeof(Animation)), "popup_out");
 				mainProcessCode.hideTrap();
 			}
 			if (TRUE == mainProcessCode.checkInput(MainProcessCode.INPUT_SUBMIT))
 			{
-				SoundCode.playSE(0, true);
+				SoundCode.playSE(SoundCode.CURSOR, true);
 				popupMoveCheck = false;
 				mainProcessCode.hideTrap();
 				// Both choices go through sub_state 3. warp_out_type 0 returns to the last warp
@@ -661,7 +661,7 @@ public partial class PlayCode : MonoBehaviour
 			}
 			if (TRUE == mainProcessCode.checkInput(10000150))
 			{
-				SoundCode.playSE(0, true);
+				SoundCode.playSE(SoundCode.CURSOR, true);
 				popupMoveCheck = false;
 				mainProcessCode.hideTrap();
 				MainProcessCode.sub_state = 3;
@@ -674,7 +674,7 @@ public partial class PlayCode : MonoBehaviour
 		{
 			if (TRUE == mainProcessCode.checkInput(MainProcessCode.INPUT_CANCEL))
 			{
-				SoundCode.playSE(0, true);
+				SoundCode.playSE(SoundCode.CURSOR, true);
 				popupHint = false;
 				mainProcessCode.setAnimation((Animation)objectPlayBase.transform.FindChild("popupHint/anim").GetComponent(typeof(Animation)), "popup_out");
 				mainProcessCode.hideTrap();
@@ -685,7 +685,7 @@ public partial class PlayCode : MonoBehaviour
 		{
 			if (TRUE == mainProcessCode.checkInput(MainProcessCode.INPUT_CANCEL))
 			{
-				SoundCode.playSE(0, true);
+				SoundCode.playSE(SoundCode.CURSOR, true);
 				if (SoundCode.checkBGM() != 0)
 				{
 					SoundCode.playBGM(0, true);
@@ -1168,7 +1168,7 @@ public partial class PlayCode : MonoBehaviour
 							{
 								if (TRUE == mainProcessCode.checkInput(10000300))
 								{
-									SoundCode.playSE(0, true);
+									SoundCode.playSE(SoundCode.CURSOR, true);
 									makeSaveData(MainProcessCode.data_stage);
 									mainProcessCode.saveData();
 									setStatusPopupMoveCheck();
@@ -1178,7 +1178,7 @@ public partial class PlayCode : MonoBehaviour
 								}
 								if (TRUE == mainProcessCode.checkInput(10000160))
 								{
-									SoundCode.playSE(0, true);
+									SoundCode.playSE(SoundCode.CURSOR, true);
 									makeSaveData(MainProcessCode.data_stage);
 									mainProcessCode.saveData();
 									setStatusPopupConfig();

@@ -72,7 +72,7 @@ public class ResourceCode : MonoBehaviour{
                 break;
             case 3:
                 if(NEXT == mainProcessCode.checkInput(MainProcessCode.INPUT_CANCEL)){
-                    SoundCode.playSE(0,true);
+                    SoundCode.playSE(SoundCode.CURSOR,true);
                     // Going back to 0 sends the request again, so a retry repeats the whole fetch.
                     MainProcessCode.sub_state = 0;
                     mainProcessCode.setAnimation((Animation)objectResourceBase.transform.Find("popupError/anim").GetComponent(typeof(Animation)),"popup_out");
