@@ -348,7 +348,7 @@ public class MainProcessCode : MonoBehaviour
 	}
 
 	public virtual void LateUpdate () {
-		bool status_null = true;
+		bool status_true = true;
 
 		// 12345 marks a finished remote-settings fetch. It is reset at once so the tuning values
 		// are copied into DataCode only once per fetch.
@@ -369,22 +369,22 @@ public class MainProcessCode : MonoBehaviour
 		// updateChangeState returns true while a screen change is pending, so the whole frame's
 		// input, ads handling and screen processing are skipped until the new screen's init has
 		// run.
-		if(status_null == updateChangeState()) return;
+		if(status_true == updateChangeState()) return;
 
 		if(wait_timer != 0){
 			wait_timer -= Time.deltaTime * 1.0f;
 			if(wait_timer <= 0) wait_timer = 0;
 		}else{
-			if(status_null == UnityAdsBuildIn.isShowing()) return;
+			if(status_true == UnityAdsBuildIn.isShowing()) return;
 			//スキッブ動画のチェック
-			if(status_null == UnityAdsBuildIn.checkIncentive()){
+			if(status_true == UnityAdsBuildIn.checkIncentive()){
 				//バグ回避のために常時falseに
 				UnityAdsBuildIn.setIncentive(false);
 			}
 			// The centre ad and the review prompt are modal: while either flag is set, neither
 			// main_state processing nor InputCode.clearInput runs.
-			if(status_null == trap_center_flag){
-	    		if(status_null == checkInput(10000180)){
+			if(status_true == trap_center_flag){
+	    		if(status_true == checkInput(10000180)){
 					SoundCode.playSE(SoundCode.CURSOR,true);
 					trap_center_flag = false;
    					objectTrapCenterBase.SetActive(false);
@@ -402,22 +402,22 @@ public class MainProcessCode : MonoBehaviour
 					}
 				}
 			}else
-			if(status_null == review_flag){
-	    		if(status_null == checkInput(10000190)){
+			if(status_true == review_flag){
+	    		if(status_true == checkInput(10000190)){
 					SoundCode.playSE(SoundCode.CURSOR,true);
 					review_flag = false;
        				hideReview();
 				}
-	    		if(status_null == checkInput(10000200) || status_null == checkInput(10000210)){
+	    		if(status_true == checkInput(10000200) || status_true == checkInput(10000210)){
 					SoundCode.playSE(SoundCode.CURSOR,true);
        				changeReview();
 				}
-	    		if(status_null == checkInput(10000220)){
+	    		if(status_true == checkInput(10000220)){
 					SoundCode.playSE(SoundCode.CURSOR,true);
 					review_flag = false;
        				hideReview();
 				}
-	    		if(status_null == checkInput(10000230)){
+	    		if(status_true == checkInput(10000230)){
 					SoundCode.playSE(SoundCode.CURSOR,true);
 					review_flag = false;
        				hideReview();
