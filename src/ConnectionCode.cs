@@ -31,9 +31,6 @@ public class ConnectionCode : MonoBehaviour {
 	public IEnumerator connectionDataTable() {
 
 		int i = 0;
-		int ii = 0;
-		int code = 0;
-		string str = string.Empty;
 		
 		// Set before the first yield so anything polling the status sees the load as in progress.
 		connection_status = CONNECTION_START;

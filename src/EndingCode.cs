@@ -18,7 +18,6 @@ public class EndingCode : MonoBehaviour {
 	/// timer before building the ending prefab.
 	/// </summary>
 	public void init() {
-		int i = 0;
 		mainProcessCode.destroyAll();
 		
 		MainProcessCode.main_state = MainProcessCode.STATE_ENDING;
@@ -48,7 +47,6 @@ public class EndingCode : MonoBehaviour {
 	/// </summary>
 	public void process() {
 		bool popup_status = true;
-		int i = 0;
 
 		// ポップアップ処理
 		// それ以外処理

@@ -141,7 +141,6 @@ public class MainProcessCode : MonoBehaviour
 
 	public virtual void Awake(){
 		float fps_max = 60;
-		int loop = 0; 
 
 		Time.timeScale = 1.0f;
     	Application.targetFrameRate = (int)fps_max;
@@ -233,8 +232,6 @@ public class MainProcessCode : MonoBehaviour
 	}
 
 	public virtual void setChangeState(int state,int type){
-		Animation anim = null;
-
 		if(type == 0){
 			setAnimation((Animation)objectFadeBase.transform.Find("anim").GetComponent(typeof(Animation)),"fade_out");
 			change_state_timer = CHANGE_STATE_TIMER_SPEED;
@@ -250,7 +247,6 @@ public class MainProcessCode : MonoBehaviour
 	}
 
 	public virtual bool updateChangeState(){
-		Animation anim = null;
 		bool status = false;
 		
 		if(change_state != STATE_NULL){
