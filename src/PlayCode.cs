@@ -1365,7 +1365,7 @@ public partial class PlayCode : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Camera distance comes from the smaller of the two marker spans (up-down and left-right)
+	/// Camera distance comes from the larger of the two marker spans (up-down and left-right)
 	/// times 0.4, capped at 15. The camera only eases outward at 5 units/s and jumps inward at
 	/// once. The camera sits 6 units above the player, shifted by walk_look, at z - (5 + distance),
 	/// and looks at the player.
@@ -1376,8 +1376,8 @@ public partial class PlayCode : MonoBehaviour
 		double marker_dist_y = 0;
 		double temp_distance = 0;
 		Vector3 camera_pos = Vector3.zero;
-		marker_dist_x = Vector3.Distance(objectCameraMarkerUp.transform.position, objectCameraMarkerDown.transform.position);
-		marker_dist_y = Vector3.Distance(objectCameraMarkerLeft.transform.position, objectCameraMarkerRight.transform.position);
+		marker_dist_x = Vector3.Distance(objectCameraMarkerLeft.transform.position, objectCameraMarkerRight.transform.position);
+		marker_dist_y = Vector3.Distance(objectCameraMarkerUp.transform.position, objectCameraMarkerDown.transform.position);
 		marker_dist_x = ((marker_dist_x) * (0.4f));
 		marker_dist_y = ((marker_dist_y) * (0.4f));
 		if (!(marker_dist_x<marker_dist_y))
