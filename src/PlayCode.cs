@@ -231,10 +231,10 @@ public partial class PlayCode : MonoBehaviour
 		i<360;
 		i = (i) + (1))
 		{
-			// One entry per whole degree, in radians (0.017453292 = pi/180). The jump code reads
+			// One entry per whole degree, in radians. The jump code reads
 			// entries 90 to 269, so the curve starts at +1 (rising), passes 0 at 180 and falls
 			// toward -1.
-			sin_table[i] = Mathf.Sin(0.017453292f * i);
+			sin_table[i] = Mathf.Sin(Mathf.Deg2Rad * i);
 		}
 		popupConfig = false;
 		popupReviewCheck = false;
@@ -811,7 +811,7 @@ public partial class PlayCode : MonoBehaviour
 							input_now_pos.y = InputCode.input_now_y[loopi] / Screen.height * 9f;
 							input_dist = Vector2.Distance(input_pos, input_now_pos);
 							input_radian = Mathf.Atan2(input_pos.x - input_now_pos.x, input_pos.y - input_now_pos.y);
-							input_degree = (int)(input_radian * 57.29578f);
+							input_degree = (int)(input_radian * Mathf.Rad2Deg);
 							if (input_degree < 0)
 							{
 								input_degree = 360 + input_degree;

@@ -122,6 +122,9 @@ namespace UnityEngine {
 	}
 
 	public static class Mathf {
+		public const float Deg2Rad = (float)(Math.PI / 180);
+		public const float Rad2Deg = (float)(180 / Math.PI);
+
 		public static float Sin(float f){ return (float)Math.Sin(f); }
 		public static float Sqrt(float f){ return (float)Math.Sqrt(f); }
 		public static float Atan2(float y, float x){ return (float)Math.Atan2(y, x); }
