@@ -724,7 +724,7 @@ public partial class PlayCode : MonoBehaviour
 						set_hint = true;
 						setStatusPopupHint(MainProcessCode.data_hint_count);
 						MainProcessCode.data_hint_count = MainProcessCode.data_hint_count + 1;
-						if (MainProcessCode.data_hint_count >= 16)
+						if (MainProcessCode.data_hint_count >= DataCode.DATA_HINT_MAX)
 						{
 							MainProcessCode.data_hint_count = 0;
 						}
@@ -1224,7 +1224,7 @@ public partial class PlayCode : MonoBehaviour
 					// current map before destroyGame clears it. If no row matches, the current
 					// stage is loaded again.
 					for (loopi=0;
-					loopi<128;
+					loopi<DataCode.DATA_WARP_MAX;
 					loopi = (loopi) + (1))
 					{
 						if ((-1) != DataCode.getDataWarp_IN_MAP(loopi) && DataCode.getDataWarp_IN_MAP(loopi) == MainProcessCode.data_stage)
@@ -1273,7 +1273,7 @@ public partial class PlayCode : MonoBehaviour
 					if (warp_out_type == 0)
 					{
 						for (loopi=0;
-						loopi<128;
+						loopi<DataCode.DATA_WARP_MAX;
 						loopi = (loopi) + (1))
 						{
 							if ((-1) != DataCode.getDataWarp_IN_MAP(loopi) && DataCode.getDataWarp_OUT_MAP(loopi) == MainProcessCode.data_warp_out_stage)
